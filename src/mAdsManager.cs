@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class mAdsManager : MonoBehaviour {
+
+
+	void Start () {
+	
+	}
+	
+
+	void Update () {
+	
+	}
+}

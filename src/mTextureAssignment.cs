@@ -1,0 +1,29 @@
+using UnityEngine;
+
+public class mTextureAssignment : MonoBehaviour {
+
+	public MeshRenderer mainObject;
+
+	public SkinnedMeshRenderer objectToAssign;
+
+	void Start () {
+		Invoke("Setup", 2f);
+	}
+
+	/// <summary>
+	/// Both renderers need at least two material slots. Slot 1 is copied, and Update repeats this
+	/// every frame.
+	/// </summary>
+	void Setup () {
+		Material[] materials = objectToAssign.materials;
+		materials[1] = mainObject.materials[1];
+		objectToAssign.materials = materials;
+	}
+
+	// Update is called once per frame
+	void Update () {
+		Material[] materials = objectToAssign.materials;
+		materials[1] = mainObject.materials[1];
+		objectToAssign.materials = materials;
+	}
+}
