@@ -266,3 +266,30 @@ public class AdsManager : MonoBehaviour
     }
 
 }
+
+/// <summary>
+/// What the next completed rewarded video grants. UnlockLevels and IncreaseTouchEffect are 0 and 1,
+/// as BindReward(int) reads them.
+/// </summary>
+public enum RewardType
+{
+    UnlockLevels,
+    IncreaseTouchEffect,
+    UnlockBlushOn,
+    UnlockLipStick,
+    UnLockEyeShade
+}
+
+/// <summary>
+/// Indexes LevelTimer.difficulty.
+/// </summary>
+public enum DifficultyType
+{
+    Easy,
+    Medium,
+    Hard
+}
+
+public enum CurrentScreen
+{
+}

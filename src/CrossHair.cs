@@ -120,7 +120,8 @@ public class CrossHair : MonoBehaviour
                         crossHair.color = NormalClr;
                         curAimmingObj.text = handName;
                         PickBtn.gameObject.SetActive(false);
-                        BrnrBtn.SetActive(false);
+                        // A burner is turned from the screen, as a Pickable is picked.
+                        BrnrBtn.SetActive(hit.collider.GetComponent<HearthBurner>());
                         FridgeBtn.SetActive(false);
                         LockBtn.SetActive(false);
                         break;

@@ -112,3 +112,23 @@ public class Level_CheckPoint : MonoBehaviour
         }
     }
 }
+
+/// <summary>
+/// A checkpoint starts in progress; only CheckPointComplete moves it on.
+/// </summary>
+public enum CheckPointStatus
+{
+    InProgress,
+    Completed
+}
+
+/// <summary>
+/// What completes a checkpoint.
+/// </summary>
+public enum Reason
+{
+    CheckPointCompleted,
+    Kill,
+    Capture,
+    Kill_Capture
+}

@@ -256,3 +256,14 @@ public class QuizTimer : MonoBehaviour
         ActiveClock();
     }
 }
+
+/// <summary>
+/// Rewarded-video placements passed where other calls pass the placement number.
+/// </summary>
+public static class AdPosition
+{
+    /// <summary>
+    /// The time-up revival video, placement 6 as in mClockTimer.
+    /// </summary>
+    public const int TimerGameOver = 6;
+}

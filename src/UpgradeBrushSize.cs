@@ -263,3 +263,13 @@ public class UpgradeBrushSize : MonoBehaviour
         boosterCountText.text = boostCount.ToString();
     }
 }
+
+/// <summary>
+/// Analytics hooks raised when a rewarded video is shown and when it completes.
+/// </summary>
+[System.Serializable]
+public class RewardAdAnalyticsEvents
+{
+    public UnityEngine.Events.UnityEvent RewardAdShown;
+    public UnityEngine.Events.UnityEvent RewardAdCompleted;
+}

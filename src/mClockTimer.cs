@@ -194,3 +194,19 @@ public class mClockTimer : MonoBehaviour
     }
 
 }
+
+/// <summary>
+/// One level's countdown, one entry per DifficultyType.
+/// </summary>
+[System.Serializable]
+public class LevelTimer
+{
+    public DifficultyTimer[] difficulty;
+}
+
+[System.Serializable]
+public class DifficultyTimer
+{
+    public int minutes;
+    public int seconds;
+}

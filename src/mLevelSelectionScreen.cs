@@ -542,3 +542,13 @@ public class mLevelSelectionScreen : MonoBehaviour
         SceneManager.LoadSceneAsync("Gameplay");
     }
 }
+
+/// <summary>
+/// Where the cinematic zoom centres for one level.
+/// </summary>
+[System.Serializable]
+public class ZoomIn2dPos
+{
+    public float posX;
+    public float posY;
+}

@@ -287,6 +287,19 @@ public class mTextureMakeupProgress : MonoBehaviour {
     }
 
     /// <summary>
+    /// Blush is painted through the head mask, so more than 30 of it painted turns the done button on.
+    /// </summary>
+    public void CheckProgress() {
+        if (GetTextureOfHead().HasAlphaPixels() > 30) {
+            doneButton.interactable = true;
+            doneButton.GetComponent<TweenScale>().enabled = true;
+        } else {
+            doneButton.interactable = false;
+            doneButton.GetComponent<TweenScale>().enabled = false;
+        }
+    }
+
+    /// <summary>
     /// The texture is fetched twice; Apply is what uploads the changed pixels to the GPU, so
     /// dropping it leaves the face unchanged on screen.
     /// </summary>

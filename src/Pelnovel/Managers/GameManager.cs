@@ -673,4 +673,18 @@ namespace Pelnovel.Managers
         public int RemainingTimeReward;
     }
 
+    /// <summary>
+    /// Why a level failed; LevelFailReciever casts it from an int.
+    /// </summary>
+    public enum FailReason
+    {
+    }
+
+    public enum FadeType
+    {
+        In,
+        Out,
+        Auto
+    }
+
 }

@@ -299,4 +299,29 @@ namespace Pelnovel.Managers
             }
         }
     }
+
+    public enum LevelMissionType
+    {
+        CheckPointBased,
+        Capture,
+        Kill,
+        Kill_Capture
+    }
+
+    /// <summary>
+    /// No timer unless a level asks for one.
+    /// </summary>
+    public enum TimerType
+    {
+        None,
+        TimeBased
+    }
+
+    public enum TrafficStatus
+    {
+    }
+
+    public enum NavigatorStatus
+    {
+    }
 }

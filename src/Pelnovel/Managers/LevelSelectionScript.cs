@@ -177,7 +177,7 @@ namespace Pelnovel.Managers
 
         public void ShowRewaredVideo()
         {
-            if(!ConsoliAds.Instance.IsRewardedVideoAvailable(0))
+            if(ConsoliAds.Instance.IsRewardedVideoAvailable(0))
                 ConsoliAds.Instance.ShowRewardedVideo(0);
             else
             {
