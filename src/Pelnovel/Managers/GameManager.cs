@@ -219,6 +219,7 @@ namespace Pelnovel.Managers
         {
             Time.timeScale = 1;
             GameConstants.isGameStarted = true;
+            GameConstants.startGame = true;
             GameConstants.isGameOver = false;
 
             if (ObjectiveDLG != null)
