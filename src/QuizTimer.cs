@@ -213,6 +213,7 @@ public class QuizTimer : MonoBehaviour
         else
         {
             Debug.Log("Task Failed...");
+            timeUp.Invoke();
         }
 
         if (IsInvoking("FillQuizTimerOuterBar")) CancelInvoke("FillQuizTimerOuterBar");
@@ -247,8 +248,10 @@ public class QuizTimer : MonoBehaviour
     private void ShowRewardedVideoComplete()
     {
         Debug.Log("ShowRewardedVideoComplete()...");
-        // Revival adds 10 seconds, and clearing the flag lets the alert fire again.
+        // Revival adds 10 seconds, to the count and to the bar whose fill decides time-up, and
+        // clearing the flag lets the alert fire again.
         currentTime += 10;
+        quizTimerOuterBar.fillAmount -= 100 * quizTimerOuterBarRate;
 
         alertTriggered = false;
         gameOverPanel.SetActive(false);

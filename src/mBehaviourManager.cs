@@ -98,9 +98,8 @@ public class mBehaviourManager : MonoBehaviour {
 
     public void StopGirlPain()
     {
-        // CancelInvoke already clears StartBlinking, so blinking restarts only through
-        // HumanBlinking, with a fresh random interval.
-        CancelInvoke();
+        // Only the blinking is restarted, with a fresh random interval: a pending StopNaughty
+        // must stay, as this runs every frame of a drag on the body.
         StopGirlBlinkingWhenPain();
         HumanBlinking();
     }
