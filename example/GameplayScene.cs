@@ -68,6 +68,7 @@ public static class GameplayScene
         Button("Restart", gm.PauseDLG.transform, gm.Restart);
         Button("Home", gm.PauseDLG.transform, gm.Home);
         Button("Pause", canvas, gm.Pause);
+        Button("RemoveAds", canvas, () => gm.RemoveAds("remove_ads"));
 
         gm.LevelCompleteDLG = Obj("LevelCompleteDialog", canvas, false);
         gm.NextButton = Button("Next", gm.LevelCompleteDLG.transform, gm.Next).gameObject;
@@ -75,6 +76,8 @@ public static class GameplayScene
         gm.HomeButton.SetActive(false);
 
         gm.LevelFailDLG = Obj("LevelFailDialog", canvas, false);
+        // A revived player plays on: the game starts again, so the clock runs and the level can end.
+        gm.onRevive.AddListener(gm.StartGame);
         Button("Revive", gm.LevelFailDLG.transform, gm.ShowRewaredVideo);
         Button("NoThanks", gm.LevelFailDLG.transform, gm.DontRevive);
         Button("Restart", gm.LevelFailDLG.transform, gm.Restart);

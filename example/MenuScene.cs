@@ -29,7 +29,7 @@ public static class MenuScene
         GameObject mainMenu = Obj("MainMenu", canvas);
         menu.MainMenu = mainMenu;
         Button play = Button("Play", mainMenu.transform, menu.PlayButtonPress);
-        menu.mainMenuTweenElements = new[] { Tween<TweenPosition>(play.gameObject, Vector3.zero, new Vector3(-600, 0, 0)).gameObject };
+        menu.mainMenuTweenElements = new[] { Tween<TweenPosition>(play.gameObject, new Vector3(-600, 0, 0), Vector3.zero).gameObject };
         Button("RemoveAds", mainMenu.transform, () => menu.RemoveAds("remove_ads"));
         Button("Restore", mainMenu.transform, menu.Restore);
         Button("MoreApps", mainMenu.transform, menu.MoreApps);

@@ -469,7 +469,7 @@ namespace Pelnovel.Managers
 
             if (GameConstants.LEVELNO < GameConstants.MAX_MISSIONS)
             {
-                if (GameConstants.LEVELNO == PlayerPrefs.GetInt(GameConstants.LevelNoPref, 1))
+                if (GameConstants.LEVELNO == PlayerPrefs.GetInt(GameConstants.LevelNoPref, 0))
                 {
                     PlayerPrefs.SetInt(GameConstants.LevelNoPref, GameConstants.LEVELNO + 1);
                 }
