@@ -264,7 +264,7 @@ public class ChefController : MonoBehaviour
         if (leftHandRLerp != null) StopCoroutine(leftHandRLerp);
         leftHandRLerp = StartCoroutine(LerpLeftRWeight(1, 2f, 0.1f));
 
-        StartCoroutine(LeanForward(false, leftStickTarget,1));
+        StartCoroutine(LeanForward(true, leftStickTarget,1));
 
         //waiting to grab the burner and toggle the status
         yield return new WaitUntil(() => brunerGrabed);
@@ -445,7 +445,7 @@ public class ChefController : MonoBehaviour
 
         if(leftHand)
         {
-            if (Vector3.Distance(Camera.main.transform.position, targetPosition.position) < rightHandBentRange)
+            if (Vector3.Distance(Camera.main.transform.position, targetPosition.position) < leftHandBentRange)
                 yield break;
             if (leftHandOccupied)
                 yield break;

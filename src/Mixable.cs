@@ -17,7 +17,7 @@ public class Mixable : MixingProcess
 
     /// <summary>
     /// The first call swaps in newMaterial. After that the texture jitters, and the colour's alpha
-    /// falls from 1 to 0 as percentMixed rises from 0 to 1.
+    /// rises from 0 to 1 with percentMixed, so the mixed look fades in.
     /// </summary>
     public override void MixingVisualEffect(float percentMixed)
     {
@@ -28,7 +28,7 @@ public class Mixable : MixingProcess
         }
         materialOffset = new Vector2(materialOffset.x + Random.Range(0, 0.2f), materialOffset.y + Random.Range(0, 0.2f));
         GetComponent<MeshRenderer>().material.SetTextureOffset("_MainTex", materialOffset);
-        newMatColor.a = 1 - percentMixed;
+        newMatColor.a = percentMixed;
         GetComponent<MeshRenderer>().material.SetColor("_Color", newMatColor);
     }
 }
