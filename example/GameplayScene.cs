@@ -164,26 +164,16 @@ public static class GameplayScene
         mTextureMaskProgress mask = manager.GetComponent<mTextureMaskProgress>();
         mTextureMakeupProgress makeup = manager.GetComponent<mTextureMakeupProgress>();
         mHairCuttingProgress hair = manager.GetComponent<mHairCuttingProgress>();
-        Color applying = Color.white;
-        Color washing = new Color(1f, 1f, 1f, 0f);
-
-        // Each Apply button paints the step's layer on; its first Done switches the brush to washing.
         brain.faceWashControls = Obj("FaceWashControls", canvas, false);
-        Button("Apply", brain.faceWashControls.transform, soap.ApplySoap, () => painter.Brush.Color = applying);
-        brain.doneButton = DoneButton("Done", brain.faceWashControls.transform, soap.DoneButtonPress,
-            () => mSoundManager.instance.WashingFace(), () => painter.Brush.Color = washing);
+        brain.doneButton = WashControls(brain.faceWashControls.transform, soap.ApplySoap, soap.DoneButtonPress, painter);
         soap.onFaceWashed.AddListener(gm.LevelCompleted);
 
         brain.pimpleControls = Obj("PimpleControls", canvas, false);
-        Button("Apply", brain.pimpleControls.transform, pimple.ApplyCream, () => painter.Brush.Color = applying);
-        brain.doneButtonPimple = DoneButton("Done", brain.pimpleControls.transform, pimple.DoneButtonPress,
-            () => mSoundManager.instance.WashingFace(), () => painter.Brush.Color = washing);
+        brain.doneButtonPimple = WashControls(brain.pimpleControls.transform, pimple.ApplyCream, pimple.DoneButtonPress, painter);
         pimple.onFaceWashed.AddListener(gm.LevelCompleted);
 
         brain.avacadoMaskControls = Obj("AvocadoMaskControls", canvas, false);
-        Button("Apply", brain.avacadoMaskControls.transform, mask.ApplyMask, () => painter.Brush.Color = applying);
-        mask.doneButton = DoneButton("Done", brain.avacadoMaskControls.transform, mask.DoneButtonPress,
-            () => mSoundManager.instance.WashingFace(), () => painter.Brush.Color = washing);
+        mask.doneButton = WashControls(brain.avacadoMaskControls.transform, mask.ApplyMask, mask.DoneButtonPress, painter);
         mask.onFaceWashed.AddListener(gm.LevelCompleted);
 
         brain.makeUpControls = Obj("MakeupControls", canvas, false);
@@ -192,13 +182,21 @@ public static class GameplayScene
             string c = colour;
             Button("Lipstick " + c, brain.makeUpControls.transform, () => makeup.ApplyLipStick(c));
             Button("EyeShade " + c, brain.makeUpControls.transform, () => makeup.ApplyEyeShadeOn(c));
-            Button("Blush " + c, brain.makeUpControls.transform, () => makeup.ApplyBlushOn(c), () => painter.Brush.Color = applying);
+            Button("Blush " + c, brain.makeUpControls.transform, () => makeup.ApplyBlushOn(c), () => painter.Brush.Color = Color.white);
         }
         makeup.doneButton = DoneButton("Done", brain.makeUpControls.transform, gm.LevelCompleted);
 
         brain.barberControls = Obj("BarberControls", canvas, false);
         brain.doneButtonCutting = DoneButton("Done", brain.barberControls.transform, hair.DoneButtonPress);
         hair.onHairCut.AddListener(hair.LevelIsCompleted);
+    }
+
+    // A step painted on and washed off: Apply paints the step's layer on, its first Done switches the
+    // brush to washing. Returns the Done button.
+    static Button WashControls(Transform panel, UnityEngine.Events.UnityAction apply, UnityEngine.Events.UnityAction done, P3D_Painter painter)
+    {
+        Button("Apply", panel, apply, () => painter.Brush.Color = Color.white);
+        return DoneButton("Done", panel, done, () => mSoundManager.instance.WashingFace(), () => painter.Brush.Color = new Color(1f, 1f, 1f, 0f));
     }
 
     static void BuildCustomer(mTextureBrain brain, Camera camera)
