@@ -106,11 +106,13 @@ public class CrossHair : MonoBehaviour
                         curAimmingObj.text = hit.collider.name;
                         LockBtn.SetActive(false);
                         PickBtn.gameObject.SetActive(true);
+                        BrnrBtn.SetActive(false);
                         break;
 
                     case "Locked":
                         LockBtn.SetActive(true);
                         PickBtn.gameObject.SetActive(false);
+                        BrnrBtn.SetActive(false);
                         curAimmingObj.text = "Price : " + hit.collider.name;
 
                         break;

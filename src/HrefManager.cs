@@ -6,7 +6,7 @@ public class HrefManager : MonoBehaviour
 {
     public List<HyperLinkDetails> hyperLinkDetails = new List<HyperLinkDetails>();
 
-    void Start()
+    void OnEnable()
     {
         // Needs a TextPic on this same object.
         gameObject.GetComponent<TextPic>().onHrefClick.AddListener(OnHrefClick);

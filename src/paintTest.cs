@@ -17,7 +17,7 @@ public class paintTest : MonoBehaviour
 		Vector2 temp =(Vector2) Input.mousePosition;
 
 		Debug.Log(temp);
-		temp = (Vector2) Camera.main.ViewportPointToRay (Input.mousePosition).GetPoint (100);
+		temp = (Vector2) Camera.main.ScreenPointToRay (Input.mousePosition).GetPoint (100);
 		Debug.Log("PPP"+temp);
 		int minx = (int)temp.x-10;
 		int maxx = (int)temp.x+10;

@@ -83,12 +83,25 @@ public class KitchenTests
     {
         TestGame.Launch();
         HearthBurner burner = null;
-        Kitchen k = Build(s => burner = Burner(s, V(-0.1f, 1.0f, 0.6f)));
+        GameObject[] others = null;
+        Kitchen k = Build(s =>
+        {
+            burner = Burner(s, V(-0.1f, 1.0f, 0.6f));
+            others = new[] { s.Item("Pot", V(0.2f, 1.0f, 0.6f)), s.Item("Truffle", V(-0.3f, 1.0f, 0.8f)) };
+            others[1].tag = "Locked";
+        });
         int on = 0;
         burner.OnBurnerON.AddListener(() => on++);
 
+        // Swept from the knob onto a pot or a locked item, the burner button goes.
+        foreach (GameObject other in others)
+        {
+            k.Aim(burner.transform.position);
+            Assert.True(k.BrnrBtn.gameObject.activeSelf);
+            k.Aim(other.transform.position);
+            Assert.False(k.BrnrBtn.gameObject.activeSelf);
+        }
         k.Aim(burner.transform.position);
-        Assert.True(k.BrnrBtn.gameObject.activeSelf);
         Assert.False(k.PickBtn.gameObject.activeSelf);
         Assert.True(Host.Click(k.BrnrBtn));
         Assert.True(Host.RunUntil(() => burner.State, 3));

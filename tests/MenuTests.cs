@@ -386,6 +386,11 @@ public class MenuTests
         Assert.Equal(new[] { "https://example.com/privacy" }, Host.OpenedUrls);
         Assert.True(text.ClickHref("help"));
         Assert.Single(Host.OpenedUrls);
+        // A panel closed and opened again still opens its links.
+        text.gameObject.SetActive(false);
+        text.gameObject.SetActive(true);
+        Assert.True(text.ClickHref("studio"));
+        Assert.Equal("https://example.com/studio", Host.OpenedUrls[1]);
         Assert.Empty(Host.Errors);
     }
 

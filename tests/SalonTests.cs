@@ -590,9 +590,11 @@ public class SalonTests
         {
             Camera camera = TestGame.Make("Main Camera").AddComponent<Camera>();
             camera.tag = "MainCamera";
-            camera.transform.position = new Vector3(32, 32, -100);
+            camera.orthographic = true;
+            camera.orthographicSize = 36;
+            camera.transform.position = new Vector3(64, 36, -100);
             paint = TestGame.Make("Paint").AddComponent<paintTest>();
-            paint.rt = Painted(64, 64, 64 * 64);
+            paint.rt = Painted(128, 72, 128 * 72);
             paint.mat = slots[0];
             main = TestGame.Make("Main").AddComponent<MeshRenderer>();
             main.materials = new[] { slots[0], slots[1] };
@@ -602,13 +604,13 @@ public class SalonTests
             assignment.mainObject = main;
             assignment.objectToAssign = copy;
         });
-        // paintTest reads the mouse as a viewport point: the middle, on the camera's axis.
-        Host.SetMouse(new Vector2(0.5f, 0.5f), false);
+        // The camera frames the 128 x 72 board at one unit a texel: the mouse is over texel (40, 30).
+        Host.SetMouse(new Vector2(400, 300), false);
         Host.Frame();
         Assert.Same(paint.rt, slots[0].GetTexture("_FilTex"));
         Assert.Equal(20 * 20, paint.rt.GetPixels32().Count(p => p.a == 0));
-        Assert.Equal(0, paint.rt.GetPixel(22, 41).a);
-        Assert.Equal(1, paint.rt.GetPixel(21, 41).a);
+        Assert.Equal(0, paint.rt.GetPixel(30, 39).a);
+        Assert.Equal(1, paint.rt.GetPixel(50, 39).a);
         paint.rt.SetPixel(30, 30, Color.white);
         Host.Frame();
         Assert.Equal(0, paint.rt.GetPixel(30, 30).a);
