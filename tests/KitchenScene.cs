@@ -4,27 +4,6 @@ using UnityEngine.UI;
 using UnityStandIn;
 using Xunit;
 
-// The engine's IK pass, which the stand-in does not solve: each hand bone goes from its animated
-// place toward the IK goal that the chef's scripts gave the animator, by the goal's weight.
-public class HandIk : MonoBehaviour
-{
-    public Transform right, left;
-    public Vector3 rightRest, leftRest;
-
-    void LateUpdate()
-    {
-        Place(AvatarIKGoal.RightHand, right, rightRest);
-        Place(AvatarIKGoal.LeftHand, left, leftRest);
-    }
-
-    void Place(AvatarIKGoal goal, Transform hand, Vector3 rest)
-    {
-        Animator a = GetComponent<Animator>();
-        hand.localPosition = rest;
-        hand.position = Vector3.Lerp(hand.position, a.GetIKPosition(goal), a.GetIKPositionWeight(goal));
-    }
-}
-
 // The kitchen as its scene file holds it: a player with a camera and a chef with two hands, the
 // screen's crosshairs and buttons, a counter, the dialogue and warning labels; tests add their items.
 public class Kitchen
@@ -90,11 +69,8 @@ public class Kitchen
         Chef.rightHandBentRange = 0.9f;
         Chef.leftHandBentRange = 0.9f;
         Anim = chef.AddComponent<Animator>();
-        HandIk ik = chef.AddComponent<HandIk>();
-        ik.rightRest = V(0.25f, 1.2f, 0.2f);
-        ik.leftRest = V(-0.25f, 1.2f, 0.2f);
-        RightHand = ik.right = Chef.RightHandBone = Hand("RightHand", ik.rightRest, out Chef.InhandObjects);
-        LeftHand = ik.left = Chef.LeftHandBone = Hand("LeftHand", ik.leftRest, out Chef.leftInhandObjects);
+        RightHand = Chef.RightHandBone = Hand("RightHand", V(0.25f, 1.2f, 0.2f), out Chef.InhandObjects);
+        LeftHand = Chef.LeftHandBone = Hand("LeftHand", V(-0.25f, 1.2f, 0.2f), out Chef.leftInhandObjects);
 
         Transform canvas = TestGame.Make("Canvas").transform;
         Right = MakeCrossHair("RightCrossHair", canvas, false, out PickBtn, out BrnrBtn);

@@ -62,7 +62,9 @@ public class KitchenTests
         Assert.Equal("Pickable", cup.tag);
         Assert.Equal(0, handle.layer);
         Assert.Equal(CollisionDetectionMode.Continuous, cup.GetComponent<Rigidbody>().collisionDetectionMode);
-        Near(spot + Vector3.up * 0.2f, cup.transform.position, 0.1f);
+        // Let go over the counter, it falls and rests on top.
+        Near(spot + Vector3.up * 0.05f, cup.transform.position, 0.05f);
+        Assert.Equal(1f, cup.transform.position.y, 4);
         Assert.Empty(Host.Errors);
     }
 
@@ -238,6 +240,7 @@ public class KitchenTests
         fruit.sliceTrans = Obj("Tip", carrot.transform, V(0, 0, -0.1f)).transform;
         fruit.Slice = Host.Prefab("Slice");
         fruit.Slice.AddComponent<Rigidbody>();
+        Box(fruit.Slice, 0.04f);
         (fruit.ChoppedObjectInPlayerRightHand = Obj("HeldSlices", s.RightHand, Vector3.zero)).SetActive(false);
         (fruit.ChoppedObjectInPlayerLeftHand = Obj("HeldSlices", s.LeftHand, Vector3.zero)).SetActive(false);
         return fruit;
@@ -261,6 +264,8 @@ public class KitchenTests
         GameObject bunch = fruit.ChoppedPieces;
         Assert.Equal("Chopped Carrot", bunch.name);
         Assert.Equal(4, bunch.transform.childCount);
+        // Each slice fell from the tip and settled on the counter before it lost its Rigidbody.
+        Assert.All(bunch.GetComponentsInChildren<BoxCollider>(), slice => Assert.Equal(0.97f, slice.transform.position.y, 4));
         Assert.Null(bunch.GetComponentInChildren<Rigidbody>());
         Assert.Null(bunch.GetComponent<Pickable>());
         Host.Run(0.3f);
@@ -343,6 +348,7 @@ public class KitchenTests
             flour = Obj("Flour", s.Items, V(-0.1f, 1.05f, 0.6f)).AddComponent<PowderCarrier>();
             GameObject pile = Obj("Pile", flour.transform, V(0, 0.05f, 0));
             pile.AddComponent<Rigidbody>().isKinematic = true;
+            Box(pile, 0.05f);
             pile.AddComponent<Ingredient>().enabled = false;
             Obj("Grain", pile.transform, Vector3.zero);
             pile.SetActive(false);
@@ -393,6 +399,8 @@ public class KitchenTests
         Assert.True(flour.pile.GetComponent<Ingredient>().enabled);
         Assert.False(flour.DummySurface.activeSelf);
         Assert.Equal(Layer("Camera1"), flour.pile.GetChild(0).gameObject.layer);
+        Host.Run(0.5f);
+        Assert.Equal(0.975f, flour.pile.position.y, 4); // fallen out onto the counter
 
         batter.MixingVisualEffect(0.25f);
         MeshRenderer look = batter.GetComponent<MeshRenderer>();
@@ -416,6 +424,7 @@ public class KitchenTests
             sauce = s.Item("Sauce", V(0.1f, 1.0f, 0.6f)).AddComponent<IngredientToSpread>();
             sauce.obj = Host.Prefab("SauceDrop");
             sauce.obj.AddComponent<Rigidbody>();
+            Box(sauce.obj, 0.02f);
             sauce.delay = 0.25f;
             spread = s.Chef.gameObject.AddComponent<IngredientSpread>();
             spread.RightIkPos = Obj("RightSpreadPoint", null, V(0, 1.1f, 0.45f)).transform;
@@ -441,8 +450,9 @@ public class KitchenTests
         Near(spread.RightIkPos.position, k.RightHand.position, 0.01f);
         Host.Run(0.9f);
         Assert.Equal(4, Count("SauceDrop(Clone)"));
+        // The drops fall out of the held sauce and settle on the counter under it.
         GameObject drop = GameObject.Find("SauceDrop(Clone)");
-        Near(sauce.transform.position, drop.transform.position, 0.01f);
+        Near(V(sauce.transform.position.x, 0.96f, sauce.transform.position.z), drop.transform.position, 0.01f);
 
         spread.EndSpreading();
         Assert.False(sauce.spreading);
@@ -469,40 +479,46 @@ public class KitchenTests
             Mesh(Obj("Marker", p.transform, Vector3.zero));
             spot = p.AddComponent<AdjustingPoint>();
             spot.delay = 0.5f;
+            // Held over the spot, each falls once let go.
+            Vector3[] over = { V(-0.27f, 1.3f, 0.53f), V(-0.13f, 1.3f, 0.67f), V(-0.12f, 1.3f, 0.62f) };
             for (int i = 0; i < 3; i++)
             {
-                things[i] = s.Item(i == 0 ? "Cup" : "Plate" + i, V(0.3f * i - 0.3f, 1.4f, 0.9f));
+                things[i] = s.Item(i == 0 ? "Cup" : "Plate" + i, over[i]);
                 things[i].AddComponent<Rigidbody>();
                 things[i].AddComponent<AdjustMe>();
+                things[i].SetActive(false);
             }
             spot.adjustingObjects = new[] { things[1].GetComponent<AdjustMe>(), things[2].GetComponent<AdjustMe>() };
         });
         int adjusted = 0;
         spot.OnAdjustment.AddListener(() => adjusted++);
         MeshRenderer marker = spot.GetComponentInChildren<MeshRenderer>();
-        // The engine's physics: each dropped thing falls onto the spot.
-        Vector3[] landed = { V(-0.25f, 1.0f, 0.55f), V(-0.15f, 1.0f, 0.65f), V(-0.2f, 1.0f, 0.52f) };
-        things[0].transform.position = landed[0];
+        things[0].SetActive(true);
+        // The cup falls into the spot, which strips its Rigidbody but does not take it.
+        Assert.True(Host.RunUntil(() => things[0].GetComponent<Rigidbody>() == null, 1));
         Host.Run(1f);
         Assert.True(marker.enabled);
-        Assert.Equal(landed[0], things[0].transform.position);
-
-        things[1].transform.position = landed[1];
-        Host.Run(0.45f);
-        Assert.False(marker.enabled);
-        Assert.Null(things[1].GetComponent<Rigidbody>());
-        Assert.Equal(landed[1], things[1].transform.position);
         Assert.Equal(0, adjusted);
-        Host.Run(0.2f);
+
+        things[1].SetActive(true);
+        Assert.True(Host.RunUntil(() => !marker.enabled, 1));
+        Vector3 caught = things[1].transform.position;
+        Host.Run(0.45f);
+        Assert.Null(things[1].GetComponent<Rigidbody>());
+        Assert.Equal(caught, things[1].transform.position);
+        Assert.Equal(0, adjusted);
+        Host.Run(0.1f);
         Assert.Equal(1, adjusted);
         Assert.True(spot.adjusted);
+        Host.Run(0.2f);
         Near(spot.transform.position, things[1].transform.position, 1e-5f);
         Assert.True(Quaternion.Angle(spot.transform.rotation, things[1].transform.rotation) <= 0.01f);
 
-        things[2].transform.position = landed[2];
+        things[2].SetActive(true);
+        Assert.True(Host.RunUntil(() => things[2].GetComponent<Rigidbody>() == null, 1));
         Host.Run(1f);
-        Assert.Equal(landed[2], things[2].transform.position);
         Assert.Equal(1, adjusted);
+        Assert.True(Vector3.Distance(spot.transform.position, things[2].transform.position) > 0.05f);
         Assert.Empty(Host.Errors);
     }
 

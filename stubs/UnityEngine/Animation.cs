@@ -1,4 +1,4 @@
-// Stand-in for the engine's Animator, Animation and audio (stored state and a clock, no playback); not the engine itself.
+// Stand-in for the engine's Animator (stored parameters, the hands' IK pass), Animation and audio (a clock, no playback); not the engine itself.
 using System;
 using System.Collections.Generic;
 
@@ -22,6 +22,8 @@ namespace UnityEngine
         readonly Dictionary<AvatarIKGoal, Quaternion> m_IKRotations = new Dictionary<AvatarIKGoal, Quaternion>();
         readonly Dictionary<AvatarIKGoal, float> m_IKPositionWeights = new Dictionary<AvatarIKGoal, float>();
         readonly Dictionary<AvatarIKGoal, float> m_IKRotationWeights = new Dictionary<AvatarIKGoal, float>();
+        readonly Dictionary<AvatarIKGoal, Transform> m_HandBones = new Dictionary<AvatarIKGoal, Transform>();
+        readonly Dictionary<AvatarIKGoal, (Vector3, Quaternion)> m_AnimatedPoses = new Dictionary<AvatarIKGoal, (Vector3, Quaternion)>();
 
         public void SetBool(string name, bool value)
         {
@@ -115,6 +117,50 @@ namespace UnityEngine
         {
             float w;
             return m_IKRotationWeights.TryGetValue(goal, out w) ? w : 0f;
+        }
+
+        // The IK pass, after the OnAnimatorIK calls: each hand bone goes back to its animated pose,
+        // then toward its goal's position and rotation by the goal's weights.
+        internal void SolveHandIK()
+        {
+            SolveHand(AvatarIKGoal.RightHand, "RightHand");
+            SolveHand(AvatarIKGoal.LeftHand, "LeftHand");
+        }
+
+        // The bone is the descendant with the avatar's bone name; there is no animation, so its animated
+        // pose is the local pose it had when first found.
+        void SolveHand(AvatarIKGoal goal, string boneName)
+        {
+            Transform bone;
+            if (!m_HandBones.TryGetValue(goal, out bone) || bone == null)
+            {
+                bone = FindBone(transform, boneName);
+                if (bone == null)
+                {
+                    return;
+                }
+                m_HandBones[goal] = bone;
+                m_AnimatedPoses[goal] = (bone.localPosition, bone.localRotation);
+            }
+            (Vector3 position, Quaternion rotation) = m_AnimatedPoses[goal];
+            bone.localPosition = position;
+            bone.localRotation = rotation;
+            bone.position = Vector3.Lerp(bone.position, GetIKPosition(goal), GetIKPositionWeight(goal));
+            bone.rotation = Quaternion.Slerp(bone.rotation, GetIKRotation(goal), GetIKRotationWeight(goal));
+        }
+
+        static Transform FindBone(Transform parent, string boneName)
+        {
+            for (int i = 0; i < parent.childCount; i++)
+            {
+                Transform child = parent.GetChild(i);
+                Transform found = child.name == boneName ? child : FindBone(child, boneName);
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+            return null;
         }
     }
 

@@ -1134,6 +1134,7 @@ namespace UnityEngine
                             Call(mb, method, 0);
                         }
                     }
+                    animator.SolveHandIK();
                 }
             }
         }

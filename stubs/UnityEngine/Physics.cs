@@ -1,4 +1,4 @@
-// Stand-in for the engine's physics: box colliders, raycasts and trigger events, no simulation; not the engine itself.
+// Stand-in for the engine's physics: box colliders, raycasts, trigger events and falling bodies; not the engine itself.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -189,6 +189,10 @@ namespace UnityEngine
         public const int AllLayers = -1;
         public const int IgnoreRaycastLayer = 1 << 2;
 
+        const float Gravity = 9.81f;
+        // How far a box may reach into the one it rests on.
+        const float Contact = 1e-4f;
+
         static HashSet<(Collider, Collider)> s_Touching = new HashSet<(Collider, Collider)>();
 
         static Physics()
@@ -289,15 +293,16 @@ namespace UnityEngine
             return true;
         }
 
-        // Separating axis test of two oriented boxes.
         static bool Overlap(Collider a, Collider b)
         {
             Vector3 ca, cb, ha, hb;
             Vector3[] A, B;
-            if (!a.GetBox(out ca, out A, out ha) || !b.GetBox(out cb, out B, out hb))
-            {
-                return false;
-            }
+            return a.GetBox(out ca, out A, out ha) && b.GetBox(out cb, out B, out hb) && Overlap(ca, A, ha, cb, B, hb);
+        }
+
+        // Separating axis test of two oriented boxes.
+        static bool Overlap(Vector3 ca, Vector3[] A, Vector3 ha, Vector3 cb, Vector3[] B, Vector3 hb)
+        {
             Vector3 t = cb - ca;
             List<Vector3> axes = new List<Vector3>(A.Concat(B));
             foreach (Vector3 u in A)
@@ -323,9 +328,71 @@ namespace UnityEngine
             return true;
         }
 
-        // Each fixed step: enter, stay and exit for pairs of overlapping boxes where one is a trigger.
+        // How far a box reaches up and down from its centre.
+        static float HalfHeight(Vector3[] axes, Vector3 half)
+        {
+            return Mathf.Abs(axes[0].y) * half.x + Mathf.Abs(axes[1].y) * half.y + Mathf.Abs(axes[2].y) * half.z;
+        }
+
+        // A body that is not kinematic and uses gravity gains downward speed and moves by it; it stops,
+        // resting on top, on the highest collider below it (not a trigger, not its own) that its boxes meet
+        // on the way. A collider it starts inside does not hold it.
+        static void Fall(float deltaTime)
+        {
+            List<Collider> solid = Engine.FindObjects(typeof(Collider)).Cast<Collider>().Where(c => c.Live && !c.isTrigger).ToList();
+            foreach (Rigidbody body in Engine.FindObjects(typeof(Rigidbody)).Cast<Rigidbody>().ToList())
+            {
+                if (body.isKinematic || !body.useGravity)
+                {
+                    continue;
+                }
+                body.velocity += Vector3.down * (Gravity * deltaTime);
+                Vector3 move = body.velocity * deltaTime;
+                List<(Vector3 center, Vector3[] axes, Vector3 half)> boxes = new List<(Vector3, Vector3[], Vector3)>();
+                foreach (Collider c in solid.Where(c => c.attachedRigidbody == body))
+                {
+                    Vector3 center, half;
+                    Vector3[] axes;
+                    if (c.GetBox(out center, out axes, out half))
+                    {
+                        boxes.Add((center, axes, half));
+                    }
+                }
+                float bottom = boxes.Count == 0 ? 0f : boxes.Min(b => b.center.y - HalfHeight(b.axes, b.half));
+                float? rest = null;
+                foreach (Collider other in solid)
+                {
+                    Vector3 center, half;
+                    Vector3[] axes;
+                    if (boxes.Count == 0 || other.attachedRigidbody == body || !other.GetBox(out center, out axes, out half))
+                    {
+                        continue;
+                    }
+                    float top = center.y + HalfHeight(axes, half);
+                    if (top > bottom + Contact || top < bottom + move.y - Contact || top <= rest)
+                    {
+                        continue;
+                    }
+                    Vector3 landed = new Vector3(move.x, top - bottom - Contact, move.z);
+                    if (boxes.Any(b => Overlap(b.center + landed, b.axes, b.half, center, axes, half)))
+                    {
+                        rest = top;
+                    }
+                }
+                if (rest.HasValue)
+                {
+                    move.y = rest.Value - bottom;
+                    body.velocity = Vector3.zero;
+                }
+                body.transform.position += move;
+            }
+        }
+
+        // Each fixed step: the bodies fall, then enter, stay and exit for pairs of overlapping boxes where
+        // one is a trigger.
         internal static void Step()
         {
+            Fall(Time.fixedDeltaTime);
             List<Collider> live = Engine.FindObjects(typeof(Collider)).Cast<Collider>().Where(c => c.Live).ToList();
             HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < live.Count; i++)
