@@ -22,8 +22,7 @@ namespace UnityEngine
         readonly Dictionary<AvatarIKGoal, Quaternion> m_IKRotations = new Dictionary<AvatarIKGoal, Quaternion>();
         readonly Dictionary<AvatarIKGoal, float> m_IKPositionWeights = new Dictionary<AvatarIKGoal, float>();
         readonly Dictionary<AvatarIKGoal, float> m_IKRotationWeights = new Dictionary<AvatarIKGoal, float>();
-        readonly Dictionary<AvatarIKGoal, Transform> m_HandBones = new Dictionary<AvatarIKGoal, Transform>();
-        readonly Dictionary<AvatarIKGoal, (Vector3, Quaternion)> m_AnimatedPoses = new Dictionary<AvatarIKGoal, (Vector3, Quaternion)>();
+        readonly Dictionary<AvatarIKGoal, (Transform bone, Vector3 position, Quaternion rotation)> m_HandBones = new Dictionary<AvatarIKGoal, (Transform, Vector3, Quaternion)>();
 
         public void SetBool(string name, bool value)
         {
@@ -131,20 +130,19 @@ namespace UnityEngine
         // pose is the local pose it had when first found.
         void SolveHand(AvatarIKGoal goal, string boneName)
         {
-            Transform bone;
-            if (!m_HandBones.TryGetValue(goal, out bone) || bone == null)
+            (Transform bone, Vector3 position, Quaternion rotation) hand;
+            if (!m_HandBones.TryGetValue(goal, out hand) || hand.bone == null)
             {
-                bone = FindBone(transform, boneName);
-                if (bone == null)
+                Transform found = FindBone(transform, boneName);
+                if (found == null)
                 {
                     return;
                 }
-                m_HandBones[goal] = bone;
-                m_AnimatedPoses[goal] = (bone.localPosition, bone.localRotation);
+                m_HandBones[goal] = hand = (found, found.localPosition, found.localRotation);
             }
-            (Vector3 position, Quaternion rotation) = m_AnimatedPoses[goal];
-            bone.localPosition = position;
-            bone.localRotation = rotation;
+            Transform bone = hand.bone;
+            bone.localPosition = hand.position;
+            bone.localRotation = hand.rotation;
             bone.position = Vector3.Lerp(bone.position, GetIKPosition(goal), GetIKPositionWeight(goal));
             bone.rotation = Quaternion.Slerp(bone.rotation, GetIKRotation(goal), GetIKRotationWeight(goal));
         }

@@ -337,15 +337,12 @@ namespace UnityEngine
         // A body that is not kinematic and uses gravity gains downward speed and moves by it; it stops,
         // resting on top, on the highest collider below it (not a trigger, not its own) that its boxes meet
         // on the way. A collider it starts inside does not hold it.
-        static void Fall(float deltaTime)
+        static void Fall(float deltaTime, List<Collider> live)
         {
-            List<Collider> solid = Engine.FindObjects(typeof(Collider)).Cast<Collider>().Where(c => c.Live && !c.isTrigger).ToList();
-            foreach (Rigidbody body in Engine.FindObjects(typeof(Rigidbody)).Cast<Rigidbody>().ToList())
+            List<Rigidbody> bodies = Engine.FindObjects(typeof(Rigidbody)).Cast<Rigidbody>().Where(b => !b.isKinematic && b.useGravity).ToList();
+            List<Collider> solid = bodies.Count == 0 ? null : live.Where(c => !c.isTrigger).ToList();
+            foreach (Rigidbody body in bodies)
             {
-                if (body.isKinematic || !body.useGravity)
-                {
-                    continue;
-                }
                 body.velocity += Vector3.down * (Gravity * deltaTime);
                 Vector3 move = body.velocity * deltaTime;
                 List<(Vector3 center, Vector3[] axes, Vector3 half)> boxes = new List<(Vector3, Vector3[], Vector3)>();
@@ -392,8 +389,8 @@ namespace UnityEngine
         // one is a trigger.
         internal static void Step()
         {
-            Fall(Time.fixedDeltaTime);
             List<Collider> live = Engine.FindObjects(typeof(Collider)).Cast<Collider>().Where(c => c.Live).ToList();
+            Fall(Time.fixedDeltaTime, live);
             HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < live.Count; i++)
             {
