@@ -240,7 +240,7 @@ public class KitchenTests
         fruit.sliceTrans = Obj("Tip", carrot.transform, V(0, 0, -0.1f)).transform;
         fruit.Slice = Host.Prefab("Slice");
         fruit.Slice.AddComponent<Rigidbody>();
-        Box(fruit.Slice, 0.04f);
+        Box(fruit.Slice, 0.04f).size = V(0.04f, 0.04f, 0.015f); // thinner than the cut step along the carrot
         (fruit.ChoppedObjectInPlayerRightHand = Obj("HeldSlices", s.RightHand, Vector3.zero)).SetActive(false);
         (fruit.ChoppedObjectInPlayerLeftHand = Obj("HeldSlices", s.LeftHand, Vector3.zero)).SetActive(false);
         return fruit;
@@ -252,6 +252,8 @@ public class KitchenTests
         TestGame.Launch();
         FruitInfo fruit = null;
         Kitchen k = Build(s => fruit = Carrot(s, 1));
+        GameObject plate = Obj("Plate", null, V(-0.3f, 0.96f, 0.5f));
+        Box(plate, 1, false, "Dropable").size = V(0.3f, 0.02f, 0.3f);
         fruit.SliceCounter();
         Assert.Equal(4, fruit.NumOfSlices);
         for (int i = 0; i < 4; i++)
@@ -285,11 +287,14 @@ public class KitchenTests
         Assert.False(fruit.ChoppedObjectInPlayerLeftHand.activeSelf);
         Assert.Equal(V(0.1f, 0.1f, 0.1f), bunch.transform.localScale);
         Assert.False(ingredient.enabled);
-        k.Drop(V(-0.3f, 0.95f, 0.5f));
+        k.Drop(V(-0.3f, 0.97f, 0.5f));
         Assert.True(ingredient.enabled);
         Host.Run(0.25f);
         Assert.False(fruit.ChoppedObjectInPlayerRightHand.activeSelf);
         Assert.Equal(Vector3.one, bunch.transform.localScale);
+        Host.Run(0.5f);
+        // Grown back inside the plate, the bunch is pushed up onto it, not let through.
+        Assert.Equal(1.07f, bunch.transform.position.y, 3); // its 0.2 m box on the plate's top at 0.97
         Assert.Empty(Host.Errors);
     }
 

@@ -335,8 +335,9 @@ namespace UnityEngine
         }
 
         // A body that is not kinematic and uses gravity gains downward speed and moves by it; it stops,
-        // resting on top, on the highest collider below it (not a trigger, not its own) that its boxes meet
-        // on the way. A collider it starts inside does not hold it.
+        // resting on top, on the highest collider (not a trigger, not its own) that its boxes meet on the
+        // way or overlap now with a top below the body's position. One whose top is above that position
+        // does not hold it.
         static void Fall(float deltaTime, List<Collider> live)
         {
             List<Rigidbody> bodies = Engine.FindObjects(typeof(Rigidbody)).Cast<Rigidbody>().Where(b => !b.isKinematic && b.useGravity).ToList();
@@ -366,7 +367,19 @@ namespace UnityEngine
                         continue;
                     }
                     float top = center.y + HalfHeight(axes, half);
-                    if (top > bottom + Contact || top < bottom + move.y - Contact || top <= rest)
+                    if (top <= rest)
+                    {
+                        continue;
+                    }
+                    if (top > bottom + Contact)
+                    {
+                        if (top <= body.transform.position.y && boxes.Any(b => Overlap(b.center, b.axes, b.half, center, axes, half)))
+                        {
+                            rest = top;
+                        }
+                        continue;
+                    }
+                    if (top < bottom + move.y - Contact)
                     {
                         continue;
                     }
