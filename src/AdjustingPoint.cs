@@ -29,16 +29,17 @@ public class AdjustingPoint : MonoBehaviour
         if (collider.CompareTag("Pickable") && collider.GetComponentInParent<AdjustMe>())
         {
             
-            curObj = collider.GetComponentInParent<AdjustMe>();
-            // Removing the Rigidbody keeps physics from fighting the coroutines that set the
-            // transform each frame.
-            Destroy(curObj.GetComponent<Rigidbody>());
+            AdjustMe entering = collider.GetComponentInParent<AdjustMe>();
             for (int i = 0; i < adjustingObjects.Length; i++)
             {
                 // The visible marker doubles as a free flag. Hiding it means only the first
                 // matching object is accepted.
-                if(curObj == adjustingObjects[i] && renderer.enabled == true)
+                if(entering == adjustingObjects[i] && renderer.enabled == true)
                 {
+                    curObj = entering;
+                    // Removing the Rigidbody keeps physics from fighting the coroutines that set the
+                    // transform each frame.
+                    Destroy(curObj.GetComponent<Rigidbody>());
                     renderer.enabled = false;
                     // Invoke looks the method up by name, so this string must match it.
                     Invoke("SetPositionNRotation" , delay);

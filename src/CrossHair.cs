@@ -81,8 +81,8 @@ public class CrossHair : MonoBehaviour
 
 
 
-        //short range picking when looking down
-        if (mainCam.transform.localEulerAngles.x > 55 )
+        //short range picking when looking down; looking up reads 270 to 360
+        if (mainCam.transform.localEulerAngles.x > 55 && mainCam.transform.localEulerAngles.x < 180)
             controller.rightHandRange = 2f;
          else
             controller.rightHandRange = 1.5f;

@@ -29,6 +29,7 @@ public class Dialogue : MonoBehaviour
 
     public void UpdateDlg()
     {
+        StopAllCoroutines();
         StartCoroutine(WriteDlg(curDlg));
     }
 

@@ -33,9 +33,8 @@ public class EggBreak : Chef
                 anim.SetTrigger("R_BreakEgg");
             }
 
-            // When both hands hold eggs, both triggers fire so they crack together; this second
-            // trigger skips the broken check.
-            if(myController.leftCurPicked != null && myController.leftCurPicked.GetComponent<EggBrokenShellReplace>())
+            // When both hands hold eggs, both triggers fire so they crack together.
+            if(myController.leftCurPicked != null && myController.leftCurPicked.GetComponent<EggBrokenShellReplace>() && !myController.leftCurPicked.GetComponent<EggBrokenShellReplace>().broken)
             {
                 anim.SetTrigger("L_BreakEgg");
             }
@@ -49,7 +48,7 @@ public class EggBreak : Chef
                 anim.SetTrigger("L_BreakEgg");
             }
 
-            if(myController.curPicked != null && myController.curPicked.GetComponent<EggBrokenShellReplace>())
+            if(myController.curPicked != null && myController.curPicked.GetComponent<EggBrokenShellReplace>() && !myController.curPicked.GetComponent<EggBrokenShellReplace>().broken)
             {
                 anim.SetTrigger("R_BreakEgg");
             }
@@ -69,9 +68,8 @@ public class EggBreak : Chef
         myController.rPos = hit.point + Vector3.up * 0.1f;
         this.RightHandPositionIK(1f, 3f);
 
-        // Waits until Replace sets broken, then releases the IK weight; if the egg is dropped
-        // first, curPicked is null and this throws every frame.
-        yield return new WaitUntil(() => myController.curPicked.GetComponent<EggBrokenShellReplace>().broken == true);
+        // Waits until Replace sets broken, or the egg is dropped first, then releases the IK weight.
+        yield return new WaitUntil(() => myController.curPicked == null || myController.curPicked.GetComponent<EggBrokenShellReplace>().broken == true);
 
         this.RightHandPositionIK(0f, 3f);
     }
@@ -87,7 +85,7 @@ public class EggBreak : Chef
         myController.lPos = hit.point + Vector3.up * 0.1f;
         this.LeftHandPositionIK(1f, 3f);
 
-        yield return new WaitUntil(() => myController.leftCurPicked.GetComponent<EggBrokenShellReplace>().broken == true);
+        yield return new WaitUntil(() => myController.leftCurPicked == null || myController.leftCurPicked.GetComponent<EggBrokenShellReplace>().broken == true);
 
         this.LeftHandPositionIK(0f, 3f);
     }

@@ -60,13 +60,12 @@ public class FruitInfo : MonoBehaviour
                                                     transform.localScale.y,
                                                     transform.localScale.z - sliceZScale);
             NumOfSlices--;
-        }
-        // This is also true when a call arrives with the count already at zero, so every further
-        // call queues another MakingChoppedBunchPickable and adds duplicate colliders and
-        // components.
-        if (NumOfSlices == 0)
-        {
-            this.Invoke("MakingChoppedBunchPickable", 1.5f);
+            // Only the cut that takes the count to zero makes the bunch pickable; a stroke after
+            // the last cut does nothing.
+            if (NumOfSlices == 0)
+            {
+                this.Invoke("MakingChoppedBunchPickable", 1.5f);
+            }
         }
     }
     /// <summary>

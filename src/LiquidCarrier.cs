@@ -37,6 +37,7 @@ public class LiquidCarrier : Carrier
     Vector3 initSurfacePosition;
     Vector3 curSurfacePosition;
     AudioSource source;
+    Coroutine positionCheck;
     // Start is called before the first frame update
     void Start()
     {
@@ -63,11 +64,15 @@ public class LiquidCarrier : Carrier
     public void OnContainerPicked()
     {
         surface.StartLevelSurface();
-        StartCoroutine(LiquidPouringPositionCheck());
+        if (positionCheck != null)
+        {
+            StopCoroutine(positionCheck);
+        }
+        positionCheck = StartCoroutine(LiquidPouringPositionCheck());
     }
     /// <summary>
-    /// Pouring waits until the liquid reaches the lid and then until a pour is requested; each pick
-    /// adds another waiting coroutine.
+    /// Pouring waits until the liquid reaches the lid and then until a pour is requested; a new pick
+    /// replaces a check still waiting from an earlier one.
     /// </summary>
     IEnumerator LiquidPouringPositionCheck()
     {
@@ -152,7 +157,8 @@ public class LiquidCarrier : Carrier
             textureOffset = Vector2.Lerp(new Vector2(textureOffset.x, textureOffset.y), new Vector2(1, 0), lerpSpeed / streamEndSpeed);
             streamMaterial.SetTextureOffset("_MainTex", textureOffset);
             lerpSpeed += Time.deltaTime;
-            liquidAmount -= liquidAmount > 0 ? endDropAmnt * Time.deltaTime : OnLiquidAmountZero();
+            // The pour has stopped already, so an empty container takes nothing more away.
+            liquidAmount -= liquidAmount > 0 ? endDropAmnt * Time.deltaTime : 0;
             curSurfacePosition = Vector3.Lerp(BasePosition, initSurfacePosition, liquidAmount / initAmount);
             surface.transform.localPosition = curSurfacePosition;
             surface.SurfaceMesh.localPosition = curSurfacePosition;

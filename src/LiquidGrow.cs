@@ -56,8 +56,9 @@ public class LiquidGrow : MonoBehaviour
         materialOffset = new Vector2(materialOffset.x + Random.Range(0, 0.2f), materialOffset.y + Random.Range(0, 0.2f));
         newMaterial.SetTextureOffset("_MainTex", materialOffset);
         transform.localScale = Vector3.Lerp(scale[scalingElement], scale[scalingElement + 1], percent);
-        // For example, with 4 scales, element 0 and percent 1 gives 2/4 = 0.5.
-        filledAmount = (float)(scalingElement + 2) / (scale.Length) * percent;
+        // For example, with 4 scales, element 0 and percent 1 gives 2/4 = 0.5, as does element 1
+        // and percent 0 at the next step.
+        filledAmount = (scalingElement + 1 + percent) / scale.Length;
     }
 
 }

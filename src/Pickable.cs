@@ -105,6 +105,8 @@ public class Pickable : MonoBehaviour
     /// </summary>
     public void DropMe()
     {
+        // The item stops moving to the hand, so the new Rigidbody alone moves it.
+        StopAllCoroutines();
         this.transform.parent = orgParent;
         GeneralMethods.ChangeLayer(this.gameObject, "Default", true);
         RightGoingToPick = false;
@@ -126,6 +128,7 @@ public class Pickable : MonoBehaviour
     /// </summary>
     public void DropMe(float destroyTime)
     {
+        StopAllCoroutines();
         this.transform.parent = orgParent;
         GeneralMethods.ChangeLayer(this.gameObject, "Default", true);
         RightGoingToPick = false;

@@ -156,6 +156,12 @@ public class KitchenTests
             breaker.leftCrossHair = s.Left;
         });
         k.Pick(eggs[0]);
+        breaker.RightHandEggBreaking(); // dropped before it breaks: the hand is let go
+        k.Drop(V(0, 1.0f, 0.45f));
+        k.Pick(eggs[0]);
+        k.Pick(eggs[1], left: true);
+        breaker.LeftHandEggBreaking();
+        k.Drop(V(0, 1.0f, 0.45f), left: true);
         k.Pick(eggs[1], left: true);
         k.Aim(V(0, 1.0f, 0.45f));
 
@@ -269,6 +275,7 @@ public class KitchenTests
         // Each slice fell from the tip and settled on the counter before it lost its Rigidbody.
         Assert.All(bunch.GetComponentsInChildren<BoxCollider>(), slice => Assert.Equal(0.97f, slice.transform.position.y, 4));
         Assert.Null(bunch.GetComponentInChildren<Rigidbody>());
+        fruit.GenerateSlice(); // a stroke after the last cut
         Assert.Null(bunch.GetComponent<Pickable>());
         Host.Run(0.3f);
         Pickable pickable = bunch.GetComponent<Pickable>();
@@ -295,6 +302,7 @@ public class KitchenTests
         Host.Run(0.5f);
         // Grown back inside the plate, the bunch is pushed up onto it, not let through.
         Assert.Equal(1.07f, bunch.transform.position.y, 3); // its 0.2 m box on the plate's top at 0.97
+        Assert.Single(bunch.GetComponents<Pickable>());
         Assert.Empty(Host.Errors);
     }
 
@@ -364,6 +372,9 @@ public class KitchenTests
             batter.newMaterial = new Material(Shader.Find("Standard")) { color = new Color(1, 0.9f, 0.6f, 1) };
         });
         Material stream = milk.streamMesh.material;
+        k.Pick(milk.gameObject);
+        k.Drop(V(0.1f, 0.95f, 0.6f)); // put down and picked again: one pour all the same
+        Host.Run(1f);
         k.Pick(milk.gameObject);
         Vector3 full = milk.surface.transform.localPosition;
         Assert.True(milk.lid.OverFlow);
@@ -499,15 +510,17 @@ public class KitchenTests
         spot.OnAdjustment.AddListener(() => adjusted++);
         MeshRenderer marker = spot.GetComponentInChildren<MeshRenderer>();
         things[0].SetActive(true);
-        // The cup falls into the spot, which strips its Rigidbody but does not take it.
-        Assert.True(Host.RunUntil(() => things[0].GetComponent<Rigidbody>() == null, 1));
+        // The cup falls through the spot, which does not take it, onto the counter.
         Host.Run(1f);
+        Assert.NotNull(things[0].GetComponent<Rigidbody>());
+        Assert.Equal(1f, things[0].transform.position.y, 3);
         Assert.True(marker.enabled);
         Assert.Equal(0, adjusted);
 
         things[1].SetActive(true);
         Assert.True(Host.RunUntil(() => !marker.enabled, 1));
         Vector3 caught = things[1].transform.position;
+        things[2].SetActive(true); // enters while the first waits: not taken
         Host.Run(0.45f);
         Assert.Null(things[1].GetComponent<Rigidbody>());
         Assert.Equal(caught, things[1].transform.position);
@@ -519,9 +532,8 @@ public class KitchenTests
         Near(spot.transform.position, things[1].transform.position, 1e-5f);
         Assert.True(Quaternion.Angle(spot.transform.rotation, things[1].transform.rotation) <= 0.01f);
 
-        things[2].SetActive(true);
-        Assert.True(Host.RunUntil(() => things[2].GetComponent<Rigidbody>() == null, 1));
         Host.Run(1f);
+        Assert.NotNull(things[2].GetComponent<Rigidbody>());
         Assert.Equal(1, adjusted);
         Assert.True(Vector3.Distance(spot.transform.position, things[2].transform.position) > 0.05f);
         Assert.Empty(Host.Errors);
@@ -615,6 +627,8 @@ public class KitchenRules
         Assert.True(Host.RunUntil(() => glass.transform.localScale == glass.scale[1], 1));
         Assert.InRange(Time.time - started, 0.36f, 0.42f);
         Assert.Equal(2f / 3f, glass.filledAmount, 4);
+        Host.Frame();
+        Assert.True(glass.filledAmount > 2f / 3f);
         Assert.True(Host.RunUntil(() => glass.filledAmount == 1, 1));
         Assert.Equal(glass.scale[2], glass.transform.localScale);
         Host.Run(0.5f);
