@@ -42,9 +42,8 @@ public class CameraMovement : MonoBehaviour
         }
 
         distance = Vector3.Distance(transform.position, target.position);
-        // Move uses currentDistance, so the camera sits at maxDistance until a pinch eases it
-        // toward desiredDistance.
-        currentDistance = maxDistance;
+        // Move uses currentDistance, so the camera keeps its placed distance until a pinch.
+        currentDistance = distance;
         desiredDistance = distance;
 
         //be sure to grab the current rotations as starting points.
@@ -128,9 +127,9 @@ public class CameraMovement : MonoBehaviour
             // 50 px at 0.016 s, rate 40, distance 5 gives +0.16, which zooms out.
             desiredDistance += deltaMagnitudeDiff * Time.deltaTime * zoomRate * Mathf.Abs(desiredDistance) * 0.001f;
             desiredDistance = Mathf.Clamp(desiredDistance, minDistance, maxDistance);
-            // currentDistance only eases while two fingers are down. It freezes when they lift.
-            currentDistance = Mathf.Lerp(currentDistance, desiredDistance, Time.deltaTime * zoomDampening);
         }
+        // currentDistance eases on after the fingers lift, until it reaches desiredDistance.
+        currentDistance = Mathf.Lerp(currentDistance, desiredDistance, Time.deltaTime * zoomDampening);
     }
 
     void Move()

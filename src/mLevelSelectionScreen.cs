@@ -189,6 +189,9 @@ public class mLevelSelectionScreen : MonoBehaviour
         else if (ConsoliAds.Instance != null && ConsoliAds.Instance.IsRewardedVideoAvailable(6))
         {
             ConsoliAds.Instance.ShowRewardedVideo(6);
+            // A handler left from a slot-6 video that was not completed goes first.
+            ConsoliAds.onRewardedVideoAdCompletedEvent -= UnLockLevel;
+            ConsoliAds.onRewardedVideoAdCompletedEvent -= RewardCompleteEvent;
             ConsoliAds.onRewardedVideoAdCompletedEvent += RewardCompleteEvent;
         }
 
@@ -282,6 +285,7 @@ public class mLevelSelectionScreen : MonoBehaviour
         if (InAppConsoli.Instance && !InAppConsoli.Instance.isAdPurchased())
         {
             ConsoliAds.Instance.ShowInterstitial(2);
+            ConsoliAds.onInterstitialAdShownEvent -= CallExitAdEvent;
             ConsoliAds.onInterstitialAdShownEvent += CallExitAdEvent;
         }
     }
@@ -298,6 +302,18 @@ public class mLevelSelectionScreen : MonoBehaviour
 
     void OnDisable()
     {
+    }
+
+    /// <summary>
+    /// Handlers still waiting for an ad that was never shown leave with the menu.
+    /// </summary>
+    void OnDestroy()
+    {
+        ConsoliAds.onInterstitialAdShownEvent -= CallMenuAdEvent;
+        ConsoliAds.onInterstitialAdShownEvent -= CallSelectionSceneAdEvent;
+        ConsoliAds.onInterstitialAdShownEvent -= CallExitAdEvent;
+        ConsoliAds.onRewardedVideoAdCompletedEvent -= RewardCompleteEvent;
+        ConsoliAds.onRewardedVideoAdCompletedEvent -= UnLockLevel;
     }
 
     /// <summary>
@@ -335,11 +351,12 @@ public class mLevelSelectionScreen : MonoBehaviour
             element.GetComponent<TweenScale>().PlayForward();
         }
         levelSelection.SetActive(true);
-        // A new interstitial and a new subscription on every Play press; the handler detaches only
-        // after an ad is actually shown.
+        // A new interstitial on every Play press; one subscription at most, as the handler detaches
+        // only after an ad is actually shown.
         if (InAppConsoli.Instance && !InAppConsoli.Instance.isAdPurchased())
         {
             ConsoliAds.Instance.ShowInterstitial(1);
+            ConsoliAds.onInterstitialAdShownEvent -= CallSelectionSceneAdEvent;
             ConsoliAds.onInterstitialAdShownEvent += CallSelectionSceneAdEvent;
         }
     }
@@ -400,6 +417,8 @@ public class mLevelSelectionScreen : MonoBehaviour
         {
             unlockLevelEvents.RewardAdShown.Invoke();
             AdsManager.Instance.ShowRewardedVideo(6);
+            ConsoliAds.onRewardedVideoAdCompletedEvent -= RewardCompleteEvent;
+            ConsoliAds.onRewardedVideoAdCompletedEvent -= UnLockLevel;
             ConsoliAds.onRewardedVideoAdCompletedEvent += UnLockLevel;
         }
 

@@ -329,6 +329,7 @@ public class FlowTests
         Assert.False(gm.LevelFailDLG.activeSelf);
         Assert.Equal(1f, Time.timeScale);
         Assert.True(gm.revived);
+        Assert.True(!gm.GetComponent<AudioSource>().mute && gm.GetComponent<AudioSource>().isPlaying);
         Assert.Equal(1, ConsoliAds.Instance.rewardedVideosShown);
         Assert.Empty(Host.Errors);
     }

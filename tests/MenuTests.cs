@@ -520,7 +520,7 @@ public class MenuTests
         Assert.Equal(new Vector3(0, 0, -5), target.position);
         Host.Frame();
         Assert.Single(Object.FindObjectsOfType<Transform>(), t => t.name == "Cam Target");
-        Assert.Equal(20f, Vector3.Distance(cam.transform.position, target.position), 3);
+        Assert.Equal(5f, Vector3.Distance(cam.transform.position, target.position), 3);
 
         Host.SetTouches(Finger(0, new Vector2(300, 300), Vector2.zero, TouchPhase.Began));
         Host.Frame();
@@ -532,7 +532,7 @@ public class MenuTests
         Host.SetTouches();
         Host.Run(3f);
         Assert.Equal(30f, cam.transform.eulerAngles.y, 0);
-        Assert.Equal(0f, Vector3.Distance(cam.transform.position + cam.transform.forward * 20f, target.position), 2);
+        Assert.Equal(0f, Vector3.Distance(cam.transform.position + cam.transform.forward * 5f, target.position), 2);
 
         for (int i = 0; i < 30; i++)
         {

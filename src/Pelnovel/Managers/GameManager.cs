@@ -263,7 +263,7 @@ namespace Pelnovel.Managers
             // 1 on revive.
             Time.timeScale = 0;
 
-            if (!InAppConsoli.Instance.isAdPurchased())
+            if (InAppConsoli.Instance && !InAppConsoli.Instance.isAdPurchased())
             {
                 // The ad UnityEvent fires here and again from ShowLevelFailedAdEvent once the
                 // interstitial is shown.
@@ -330,11 +330,26 @@ namespace Pelnovel.Managers
         }
 
         /// <summary>
+        /// Handlers still waiting for an interstitial that was never shown leave with the scene.
+        /// </summary>
+        private void OnDestroy()
+        {
+            ConsoliAds.onInterstitialAdShownEvent -= ShowLevelCompleteAdEvent;
+            ConsoliAds.onInterstitialAdShownEvent -= ShowLevelFailedAdEvent;
+            ConsoliAds.onInterstitialAdShownEvent -= ShowPauseRestartedAdEvent;
+        }
+
+        /// <summary>
         /// Clearing executed lets a later LevelFailed run again. isGameOver stays true after
         /// revive, so LevelFailed still returns early unless something else resets it.
         /// </summary>
         void CompleteReward()
         {
+            // Another offer's video (a booster, a colour) is no revive while the level is on.
+            if (!LevelFailDLG.activeSelf)
+            {
+                return;
+            }
             LevelFailDLG.SetActive(false);
             Time.timeScale = 1;
             revived = true;
@@ -342,6 +357,13 @@ namespace Pelnovel.Managers
             executed = false;
 
             LevelFailDLG.SetActive(false);
+            // The fail step muted the sources and stopped the gameplay sound; revived play has them
+            // back.
+            UnMuteAllAudio();
+            if (GamePlaySound != null && !GamePlaySound.isPlaying)
+            {
+                GamePlaySound.Play();
+            }
             // revived is already true here. The delayed call sets it once more one second later.
             Invoke("Revive", 1f);
 
@@ -499,7 +521,7 @@ namespace Pelnovel.Managers
 
             // No restart ad once the game is over, because the fail or complete ad was already
             // shown.
-            if (!GameConstants.isGameOver && !InAppConsoli.Instance.isAdPurchased())
+            if (!GameConstants.isGameOver && InAppConsoli.Instance && !InAppConsoli.Instance.isAdPurchased())
             {
                 restartedAdEvent.Invoke();
                 ConsoliAds.Instance.ShowInterstitial(5);
