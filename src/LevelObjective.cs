@@ -127,10 +127,12 @@ public class LevelObjective : MonoBehaviour
             Objective.GetComponentInChildren<Button>().enabled = true;
             SingleObj = false;
         }
-
-        // Every typed string advances the index, including one-off strings from ShowObective.
+        // Each typed objective advances the index; one-off strings from ShowObective do not.
         // After the last entry the panel hides after twice the display wait.
-        currentObjective++;
+        else
+        {
+            currentObjective++;
+        }
 
         // ShowingObj is never cleared, so a second ManualObjective call keeps waiting.
         if (currentObjective >= Objectives.Length)

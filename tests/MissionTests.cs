@@ -131,7 +131,7 @@ public class MissionTests
     public void Mission_FailsOnDeathAndOnAFailedTask()
     {
         TestGame.Launch();
-        MissionScene s = MissionScene.Register(l => l.MaxKills = 3);
+        MissionScene s = MissionScene.Register(l => (l.MaxKills, l.LevelTimerType, l.LevelTime) = (3, TimerType.TimeBased, 5));
         s.Start(0);
         s.Levels.PlayerDead(s.Player.gameObject);
         Assert.Equal(1, s.Failed);
@@ -141,6 +141,10 @@ public class MissionTests
 
         s.Start(0);
         s.Mission.OnTaskFailed();
+        Assert.Equal(1, s.Failed);
+
+        s.Start(0);
+        Host.Run(5.1f); // the clock runs out
         Assert.Equal(1, s.Failed);
     }
 
@@ -191,6 +195,9 @@ public class MissionTests
         Host.Run(0.2f);
         Assert.Equal("Hide", manual.ObjectiveText.text);
         Assert.True(ok.enabled);
+        manual.ShowCurrentObective();
+        Host.Run(0.2f);
+        Assert.Equal("Run", manual.ObjectiveText.text);
     }
 
     // P2: a returning player with two missions done pages to mission 2, reads its objective, plays it.

@@ -291,10 +291,11 @@ namespace Pelnovel.Managers
 
                 TimerValText.text = min+" : "+seconds;
 
-                // Time-up only stops the timer. Nothing here fails the level.
+                // Time-up stops the timer and fails the level.
                 if (currentTime > LevelTime )
                 {
                     OnTimeUp();
+                    OnLevelFailed();
                 }
             }
         }
