@@ -46,8 +46,13 @@ public class AccuracyCalculator
         CalculateRemovedHairCount();
         CalculateStylingHairCount();
         yield return new WaitForSeconds(1);
-        // For example, 8 of 10 hairs removed with a weightage of 60 gives 48.
-        float removedHairAgregate = (float)RemovedHairCount / RemovingHairs.Count * TotalRemovingHairWeightage;
+        // For example, 8 of 10 hairs removed with a weightage of 60 gives 48. With no hairs to
+        // remove, the full removing weightage is granted.
+        float removedHairAgregate = TotalRemovingHairWeightage;
+        if (RemovingHairs.Count > 0)
+        {
+            removedHairAgregate = (float)RemovedHairCount / RemovingHairs.Count * TotalRemovingHairWeightage;
+        }
         // With no styling hairs, the full styling weightage is granted.
         float stylingHairAgregate = TotalStylingHairWeightage;
         if (StylingHaris.Count > 0)

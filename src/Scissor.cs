@@ -36,7 +36,7 @@ public class Scissor : Instrument{
 
         // Touch is a struct copy, so the loop only sees a new phase because it re-reads the touch
         // by fingerId at the bottom.
-        while (mainTouch.phase != TouchPhase.Ended)
+        while (mainTouch.phase != TouchPhase.Ended && mainTouch.phase != TouchPhase.Canceled)
         {
             Global.cut = true;
             // Cutting colliders are on only while the finger moves down faster than 110 px/s.
@@ -77,7 +77,7 @@ public class Scissor : Instrument{
             PlayScissorAnimation();
             transform.position = pos;
             yield return null;
-            mainTouch = Input.GetTouch(id);
+            mainTouch = System.Array.Find(Input.touches, t => t.fingerId == id);
           
         }
        
@@ -105,7 +105,8 @@ public class Scissor : Instrument{
         return rot;
     }
     /// <summary>
-    /// This needs at least two entries in scissorAnimations. It is called every frame of the drag.
+    /// This needs at least two entries in scissorAnimations. It is called every frame of the drag,
+    /// so the sound is started only when it is not playing already.
     /// </summary>
     public void PlayScissorAnimation()
     {
@@ -113,7 +114,10 @@ public class Scissor : Instrument{
         scissorAnimations[1].Play();
         if (Global.soundOn)
         {
-            source.Play();
+            if (!source.isPlaying)
+            {
+                source.Play();
+            }
         }
         else
         {

@@ -25,7 +25,7 @@ public class Trimmer : Instrument {
             source.Play();
         else
             source.Stop();
-        while (mainTouch.phase != TouchPhase.Ended) {
+        while (mainTouch.phase != TouchPhase.Ended && mainTouch.phase != TouchPhase.Canceled) {
             // Cutting colliders are on only while the finger is still or moving up the screen.
             if (mainTouch.deltaPosition.y < 0)
                 TriggeringCollidersState(false);
@@ -46,7 +46,7 @@ public class Trimmer : Instrument {
             Debug.DrawLine(Camera.main.transform.position, info.point, Color.red);
             transform.position = pos;
             yield return null;
-            mainTouch = Input.GetTouch(id);
+            mainTouch = System.Array.Find(Input.touches, t => t.fingerId == id);
         }
         // Cutting stops and Using clears before the return animation, so returning cuts nothing.
         source.Stop();

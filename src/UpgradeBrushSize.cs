@@ -109,6 +109,10 @@ public class UpgradeBrushSize : MonoBehaviour
         {
             boostBlockButton.SetActive(false);
         }
+        else
+        {
+            boostBlockButton.SetActive(true);
+        }
         boosterPanel.SetActive(true);
         boosterCountText.transform.parent.gameObject.SetActive(true);
     }

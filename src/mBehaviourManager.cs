@@ -49,9 +49,10 @@ public class mBehaviourManager : MonoBehaviour {
 
     public void PlayWinSoundDialogue()
     {
-        // Stops pending delayed clips so they cannot play over the win line; playingSound may stay
-        // true until another coroutine clears it.
+        // Stops pending delayed clips so they cannot play over the win line, and frees the guard
+        // they held.
         StopAllCoroutines();
+        playingSound = false;
         audioManager.PlayOneShot(enjoySound[UnityEngine.Random.Range(0, enjoySound.Length)]);
     }
     void PlaySoundOfNaughty()

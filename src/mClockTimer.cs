@@ -181,6 +181,11 @@ public class mClockTimer : MonoBehaviour
 
     void ShowRewardedVideoComplete()
     {
+        // Another offer's video (a booster, a colour) is no revival while time is left.
+        if (!rewardPanelShown)
+        {
+            return;
+        }
         Debug.Log("ShowRewardedVideoComplete()...");
         gameOverPanel.SetActive(false);
         AddTime();

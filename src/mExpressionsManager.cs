@@ -188,6 +188,7 @@ public class mExpressionsManager : MonoBehaviour {
 		anim.SetBool("idle",false);
 		anim.SetBool("Wink",false);
 		smileSetting.shouldSmile = true;
+		shouldStopSmiling = false;
 		lookLeftRightSetting.shouldLookLeftRight = false;
 		winkSetting.shouldWink = false;
 		painSetting.shouldShowPain = false;
@@ -233,9 +234,11 @@ public class mExpressionsManager : MonoBehaviour {
 
 		}
 
-		// No else branch: when looking stops, shape 4 keeps its last weight.
+		// When looking stops, the eyes ease back to the front.
 		if (lookLeftRightSetting.shouldLookLeftRight == true ) {
 			skinnedMeshRenderer.SetBlendShapeWeight (4, Mathf.PingPong (Time.time * lookLeftRightSetting.lookingSpeed, 100));
+		} else {
+			skinnedMeshRenderer.SetBlendShapeWeight (4, Mathf.Lerp (skinnedMeshRenderer.GetBlendShapeWeight (4), 0, Time.deltaTime * lookLeftRightSetting.lookingSpeed));
 		}
 		
 	}

@@ -16,7 +16,8 @@ public class mHairCuttingProgress : MonoBehaviour {
 
 	void Start () {
 
-		InvokeRepeating("CheckProgress",2f,2f);
+		// OnEnable has scheduled the check unless it was cancelled since.
+		if (!IsInvoking("CheckProgress")) InvokeRepeating("CheckProgress",2f,2f);
 		Invoke("DisableCustomerAnimator",5f);
 	}
 	
@@ -64,6 +65,8 @@ public class mHairCuttingProgress : MonoBehaviour {
 			brainManager = GameObject.FindGameObjectWithTag("Brain").GetComponent<mTextureBrain>();
 		}
 	    brainManager.materialOfHead.SetTexture("_Texture2",brainManager.textureOfCleanFace);
+		// OnDisable cancelled the check; it runs again while enabled.
+		InvokeRepeating("CheckProgress",2f,2f);
     }
 	public void CheckProgress (){
 		brainManager.bubbleFaceParticles.SetActive(false);

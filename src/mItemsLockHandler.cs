@@ -257,8 +257,7 @@ public class mItemsLockHandler : MonoBehaviour
 				break;
 		}
 
-		// Reads AdsManager.Instance without the null check used above.
-		Debug.Log("Reward type is : " + AdsManager.Instance.rewardType);
+		if (AdsManager.Instance) Debug.Log("Reward type is : " + AdsManager.Instance.rewardType);
 	}
 	
 	

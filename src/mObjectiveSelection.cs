@@ -78,6 +78,7 @@ public class mObjectiveSelection : MonoBehaviour {
 	}
 
 	void GoInside () {
+		isShowObj = false;
 		buttonToPress.GetComponent<TweenPosition>().PlayReverse();
 	}
 

@@ -12,18 +12,18 @@ public class mTextureAssignment : MonoBehaviour {
 
 	/// <summary>
 	/// Both renderers need at least two material slots. Slot 1 is copied, and Update repeats this
-	/// every frame.
+	/// every frame; the shared slots are read, as reading materials makes new copies each time.
 	/// </summary>
 	void Setup () {
-		Material[] materials = objectToAssign.materials;
+		Material[] materials = objectToAssign.sharedMaterials;
 		materials[1] = mainObject.materials[1];
-		objectToAssign.materials = materials;
+		objectToAssign.sharedMaterials = materials;
 	}
 
 	// Update is called once per frame
 	void Update () {
-		Material[] materials = objectToAssign.materials;
+		Material[] materials = objectToAssign.sharedMaterials;
 		materials[1] = mainObject.materials[1];
-		objectToAssign.materials = materials;
+		objectToAssign.sharedMaterials = materials;
 	}
 }

@@ -99,6 +99,10 @@ public class mTextureBrain : MonoBehaviour
             {
                 avacadoMaskControls.SetActive(false);
             }
+            if (makeUpControls)
+            {
+                makeUpControls.SetActive(false);
+            }
             if(barberControls)
             {
                 barberControls.SetActive(false);
@@ -120,6 +124,10 @@ public class mTextureBrain : MonoBehaviour
             {
                 avacadoMaskControls.SetActive(false);
             }
+            if (makeUpControls)
+            {
+                makeUpControls.SetActive(false);
+            }
             if (barberControls)
             {
                 barberControls.SetActive(false);
@@ -138,6 +146,10 @@ public class mTextureBrain : MonoBehaviour
             if (avacadoMaskControls)
             {
                 avacadoMaskControls.SetActive(true);
+            }
+            if (makeUpControls)
+            {
+                makeUpControls.SetActive(false);
             }
             if (barberControls)
             {
@@ -158,8 +170,6 @@ public class mTextureBrain : MonoBehaviour
             {
                 avacadoMaskControls.SetActive(false);
             }
-            // Only this branch touches makeUpControls; other branches leave it in whatever state
-            // it already had.
             if (makeUpControls)
             {
                 makeUpControls.SetActive(true);
@@ -188,6 +198,10 @@ public class mTextureBrain : MonoBehaviour
                 // Panels that are not assigned are skipped, so a scene may omit any of them.
                 avacadoMaskControls.SetActive(false);
             }
+            if (makeUpControls)
+            {
+                makeUpControls.SetActive(false);
+            }
         }
     }
     private void AssignTask()
@@ -201,6 +215,7 @@ public class mTextureBrain : MonoBehaviour
             _manager.GetComponent<mTextureSoapProgress>().enabled = true;
             _manager.GetComponent<mTexturePimpleProgress>().enabled = false;
             _manager.GetComponent<mTextureMaskProgress>().enabled = false;
+            _manager.GetComponent<mTextureMakeupProgress>().enabled = false;
             _manager.GetComponent<mHairCuttingProgress>().enabled = false;
 
         }
@@ -219,6 +234,8 @@ public class mTextureBrain : MonoBehaviour
             _manager.GetComponent<mTexturePimpleProgress>().enabled = true;
             _manager.GetComponent<mTextureMaskProgress>().CancelInvoke();
             _manager.GetComponent<mTextureMaskProgress>().enabled = false;
+            _manager.GetComponent<mTextureMakeupProgress>().CancelInvoke();
+            _manager.GetComponent<mTextureMakeupProgress>().enabled = false;
             _manager.GetComponent<mHairCuttingProgress>().CancelInvoke();
             _manager.GetComponent<mHairCuttingProgress>().enabled = false;
         }
@@ -235,8 +252,6 @@ public class mTextureBrain : MonoBehaviour
                 _manager.GetComponent<mTextureSoapProgress>().enabled = false;
                 _manager.GetComponent<mTexturePimpleProgress>().enabled = false;
                 _manager.GetComponent<mTextureMaskProgress>().enabled = true;
-                // Only the mask and makeup branches touch mTextureMakeupProgress, so it stays
-                // enabled if another station is chosen after makeup.
                 _manager.GetComponent<mTextureMakeupProgress>().enabled = false;
                 _manager.GetComponent<mHairCuttingProgress>().enabled = false;
             }
@@ -268,6 +283,8 @@ public class mTextureBrain : MonoBehaviour
             _manager.GetComponent<mTexturePimpleProgress>().enabled = false;
             _manager.GetComponent<mTextureMaskProgress>().CancelInvoke();
             _manager.GetComponent<mTextureMaskProgress>().enabled = false;
+            _manager.GetComponent<mTextureMakeupProgress>().CancelInvoke();
+            _manager.GetComponent<mTextureMakeupProgress>().enabled = false;
             _manager.GetComponent<mHairCuttingProgress>().CancelInvoke();
             _manager.GetComponent<mHairCuttingProgress>().enabled = true;
         }
@@ -332,8 +349,8 @@ public class mTextureBrain : MonoBehaviour
         isRemovingDirt = false;
         isRemovingPimple = false;
         isApplyingMask = false;
-        // isApplyingMakeup is not cleared here, and makeup is checked before cutting, so after a
-        // makeup session this call still takes the makeup branch.
+        // Makeup is checked before cutting, so it is cleared too.
+        isApplyingMakeup = false;
         isCuttingHairs = true;
         AssignTask();
     }

@@ -39,8 +39,9 @@ public class mTextureMakeupProgress : MonoBehaviour {
         brainManager = GameObject.FindGameObjectWithTag("Brain").GetComponent<mTextureBrain>();
 
         // Calls CheckProgress by name every 2 seconds after a 2 second delay; renaming that method
-        // silently stops the calls, since the string is not checked at compile time.
-        InvokeRepeating("CheckProgress", 2f, 2f);
+        // silently stops the calls, since the string is not checked at compile time. OnEnable has
+        // scheduled it unless it was cancelled since.
+        if (!IsInvoking("CheckProgress")) InvokeRepeating("CheckProgress", 2f, 2f);
     }
 
 
@@ -61,8 +62,7 @@ public class mTextureMakeupProgress : MonoBehaviour {
     }
 
     /// <summary>
-    /// Stops the repeating progress check while disabled; since Start runs only once, re-enabling
-    /// does not schedule it again.
+    /// Stops the repeating progress check while disabled; OnEnable schedules it again.
     /// </summary>
     public void OnDisable() {
         CancelInvoke();
@@ -87,6 +87,8 @@ public class mTextureMakeupProgress : MonoBehaviour {
 
         brainManager.materialOfLips.SetTexture("_Texture1", brainManager.textureOfEyeShadeAndLips);
         brainManager.materialOfLips.SetTexture("_Texture2", brainManager.textureOfEyeShadeAndLips);
+        // OnDisable cancelled the check; it runs again while enabled.
+        InvokeRepeating("CheckProgress", 2f, 2f);
     }
 
     /// <summary>

@@ -33,7 +33,8 @@ public class mTextureMaskProgress : MonoBehaviour {
     private void Start () {
         brainManager = GameObject.FindGameObjectWithTag("Brain").GetComponent<mTextureBrain>();
 
-        InvokeRepeating("CheckProgress", 2f, 2f);
+        // OnEnable has scheduled the check unless it was cancelled since.
+        if (!IsInvoking("CheckProgress")) InvokeRepeating("CheckProgress", 2f, 2f);
     }
 
 
@@ -59,8 +60,8 @@ public class mTextureMaskProgress : MonoBehaviour {
             brainManager.materialOfHead.SetTexture("_Texture2", textureBeforeApplyingMask);
         }
         if (shouldPaintEyeshades) {
-            brainManager.materialOfEyeShades.SetTexture("_Texture1", textureOfMask);
-            brainManager.materialOfEyeShades.SetTexture("_Texture2", textureBeforeApplyingMask);
+            brainManager.materialOfEyeShades.SetTexture("_Texture1", textureOfCheeksMask);
+            brainManager.materialOfEyeShades.SetTexture("_Texture2", textureOfBeforeApplyingCheeks);
         }
     }
 
@@ -128,6 +129,8 @@ public class mTextureMaskProgress : MonoBehaviour {
         brainManager.materialOfHead.SetTexture("_Texture2", textureBeforeApplyingMask);
         brainManager.materialOfEyeShades.SetTexture("_Texture2", textureOfBeforeApplyingCheeks);
         brainManager.materialOfLips.SetTexture("_Texture2", brainManager.textureOfEyeShadeAndLips);
+        // OnDisable cancelled the check; it runs again while enabled.
+        InvokeRepeating("CheckProgress", 2f, 2f);
     }
 
     /// <summary>

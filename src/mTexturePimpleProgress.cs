@@ -21,7 +21,8 @@ public class mTexturePimpleProgress : MonoBehaviour {
 
     private void Start() {
         brainManager = GameObject.FindGameObjectWithTag("Brain").GetComponent<mTextureBrain>();
-        InvokeRepeating("CheckProgress", 2f, 2f);
+        // OnEnable has scheduled the check unless it was cancelled since.
+        if (!IsInvoking("CheckProgress")) InvokeRepeating("CheckProgress", 2f, 2f);
     }
 
 
@@ -119,6 +120,8 @@ public class mTexturePimpleProgress : MonoBehaviour {
         }
         brainManager.materialOfHead.SetTexture("_Texture2", brainManager.textureOfPimpleFace);
         brainManager.materialOfEyeShades.SetTexture("_Texture2", brainManager.textureOfEyeShadeAndLips);
+        // OnDisable cancelled the check; it runs again while enabled.
+        InvokeRepeating("CheckProgress", 2f, 2f);
     }
 
     /// <summary>

@@ -26,7 +26,8 @@ public class mTextureSoapProgress : MonoBehaviour {
     /// set it before the first check runs after 2 seconds.
     /// </summary>
     private void Start () {
-        InvokeRepeating("CheckProgress", 2f, 2f);
+        // OnEnable has scheduled the check unless it was cancelled since.
+        if (!IsInvoking("CheckProgress")) InvokeRepeating("CheckProgress", 2f, 2f);
     }
 
 
@@ -116,6 +117,8 @@ public class mTextureSoapProgress : MonoBehaviour {
         brainManager.materialOfHead.SetTexture("_Texture2", brainManager.textureOfDirtyFace);
         brainManager.materialOfEyeShades.SetTexture("_Texture2", brainManager.textureOfEyeShadeAndLips);
         brainManager.materialOfLips.SetTexture("_Texture2", brainManager.textureOfEyeShadeAndLips);
+        // OnDisable cancelled the check; it runs again while enabled.
+        InvokeRepeating("CheckProgress", 2f, 2f);
     }
 
     /// <summary>

@@ -74,6 +74,13 @@ public static class SalonScene
         Assert.True(found != null && Host.Click(found.GetComponent<Button>()), button + " could not be pressed");
     }
 
+    // Turned off and on again, as a step's object is in passing.
+    public static void OffOn(Behaviour step)
+    {
+        step.enabled = false;
+        step.enabled = true;
+    }
+
     public static bool On(string panel)
     {
         return Panel(panel).Find("Done").GetComponent<Button>().interactable;
@@ -105,9 +112,9 @@ public static class SalonScene
     }
 
     // One frame of a finger at a place on the screen, moved by dy of the screen's height since the last.
-    public static void Finger(TouchPhase phase, float x, float y, float dy = 0f)
+    public static void Finger(TouchPhase phase, float x, float y, float dy = 0f, int id = 0)
     {
-        Host.SetTouches(new Touch { fingerId = 0, position = Hands.OnScreen(x, y), deltaPosition = new Vector2(0f, dy * Screen.height), phase = phase });
+        Host.SetTouches(new Touch { fingerId = id, position = Hands.OnScreen(x, y), deltaPosition = new Vector2(0f, dy * Screen.height), phase = phase });
         Host.Frame();
     }
 

@@ -22,6 +22,7 @@ public class SalonTests
         mTextureBrain brain = Brain;
         mObjectiveSelection objectives = Find<mObjectiveSelection>();
         Assert.True(Find<mTextureSoapProgress>().enabled && brain.faceWashControls.activeSelf);
+        OffOn(Find<mTextureSoapProgress>());
         Assert.Same(brain.textureOfDirtyFace, Layer(brain.materialOfHead, 2));
 
         Press("FaceWashControls", "Apply");
@@ -66,6 +67,7 @@ public class SalonTests
         Play(1);
         mTextureBrain brain = Brain;
         Assert.True(Find<mTexturePimpleProgress>().enabled && brain.pimpleControls.activeSelf);
+        OffOn(Find<mTexturePimpleProgress>());
         Assert.False(Find<mTextureSoapProgress>().enabled || brain.faceWashControls.activeSelf);
 
         Press("PimpleControls", "Apply");
@@ -105,6 +107,7 @@ public class SalonTests
         mTextureMaskProgress mask = Find<mTextureMaskProgress>();
         mScreenToWorldPlacing placing = Find<mScreenToWorldPlacing>();
         Assert.True(mask.enabled && brain.avacadoMaskControls.activeSelf && brain.DraggingManager.activeInHierarchy);
+        OffOn(mask);
         int maskApplied = 0, washed = 0, both = 0, tapLeft = 0, tapRight = 0;
         mask.onMaskApplied.AddListener(() => maskApplied++);
         mask.onFaceWashed.AddListener(() => washed++);
@@ -153,6 +156,7 @@ public class SalonTests
         mTextureMakeupProgress makeup = Find<mTextureMakeupProgress>();
         mObjectiveSelection objectives = Find<mObjectiveSelection>();
         Assert.True(makeup.enabled && brain.makeUpControls.activeSelf);
+        OffOn(makeup);
 
         Press("MakeupControls", "Lipstick red");
         Press("MakeupControls", "EyeShade purple");
@@ -177,6 +181,10 @@ public class SalonTests
         Press("MakeupControls", "Done");
         Host.Run(1.1f);
         Assert.True(GameManager.instance.LevelCompleteDLG.activeSelf);
+
+        brain.StartCuttingHairs();
+        Assert.True(Find<mHairCuttingProgress>().enabled && brain.barberControls.activeSelf);
+        Assert.False(makeup.enabled || brain.makeUpControls.activeSelf);
     }
 
     // ---- S5: colour locks ----
@@ -226,6 +234,7 @@ public class SalonTests
         int completed = 0;
         cutting.onLevelComplete.AddListener(() => completed++);
         Assert.True(cutting.enabled && Brain.barberControls.activeSelf);
+        OffOn(cutting);
         Assert.All(accuracy.RemovingHairs, h => Assert.Equal(3, h.transform.childCount));
 
         Assert.Same(scissor, converter.curInstrument);
@@ -245,14 +254,15 @@ public class SalonTests
 
         // A finger held still on a piece: the scissors sit on the head under it, not cutting.
         Vector3 rest = scissor.transform.localPosition;
-        Finger(TouchPhase.Began, 0.3f, 0.78f);
-        Finger(TouchPhase.Stationary, 0.3f, 0.78f);
+        Finger(TouchPhase.Began, 0.3f, 0.78f, id: 1);
+        Finger(TouchPhase.Stationary, 0.3f, 0.78f, id: 1);
         Host.Run(0.2f);
         Assert.True(scissor.Using);
+        Assert.Equal(1, scissor.source.playCount); // its sound plays on, not restarted each frame
         Assert.Equal(0.3f * Screen.width, Camera.main.WorldToScreenPoint(scissor.transform.position).x, 0);
         Assert.InRange(scissor.transform.position.z, 1.94f, 1.96f);
         Assert.False(scissor.TriggeringColliders[0].enabled);
-        Finger(TouchPhase.Ended, 0.3f, 0.78f);
+        Finger(TouchPhase.Ended, 0.3f, 0.78f, id: 1);
         Host.SetTouches();
         Host.Run(1.5f);
         Assert.False(scissor.Using);
@@ -300,14 +310,14 @@ public class SalonTests
         Column(0.3f, 15);
         Assert.True(accuracy.RemovingHairs[0].activeSelf && accuracy.RemovingHairs[6].activeSelf);
         Host.Run(1.5f);
-        Finger(TouchPhase.Began, 0.3f, 0.88f);
-        Finger(TouchPhase.Stationary, 0.3f, 0.88f);
+        Finger(TouchPhase.Began, 0.3f, 0.88f, id: 1);
+        Finger(TouchPhase.Stationary, 0.3f, 0.88f, id: 1);
         Host.Run(0.1f);
         Assert.False(accuracy.RemovingHairs[6].activeSelf);
-        Finger(TouchPhase.Moved, 0.3f, 0.78f, -0.1f);
+        Finger(TouchPhase.Moved, 0.3f, 0.78f, -0.1f, 1);
         Host.Run(0.1f);
         Assert.True(accuracy.RemovingHairs[0].activeSelf);
-        Finger(TouchPhase.Ended, 0.3f, 0.78f);
+        Finger(TouchPhase.Ended, 0.3f, 0.78f, id: 1);
         Host.SetTouches();
 
         // The brush foams the pieces it touches; the scene's count reached ends the step, once.
@@ -331,6 +341,7 @@ public class SalonTests
         Assert.Equal("foam", a.GetComponent<MeshRenderer>().material.name);
         Assert.True(a.activeSelf && b.activeSelf);
         Assert.Null(accuracy.RemovingHairs[5].GetComponent<MeshRenderer>().material);
+        Assert.Empty(Host.Errors);
     }
 
     // ---- S7 to S10: booster, countdown, objectives, customer ----
@@ -372,11 +383,14 @@ public class SalonTests
         Assert.True(booster.useBoosterButton.interactable);
         Assert.Equal(1f, fill.fillAmount);
 
+        mClockTimer clock = Find<mClockTimer>();
+        float second = clock.second;
         Press("BoosterRewardPanel", "WatchVideo");
         Assert.Equal(1, shown);
         Host.Frame();
         Assert.Equal("2", booster.boosterCountText.text);
         Assert.Equal(2, completed);
+        Assert.True(clock.second <= second && !GameManager.instance.revived); // it was no revival
     }
 
     [Fact]
@@ -468,8 +482,12 @@ public class SalonTests
         Hold(0.5f, 0.6f, 0.5f);
         Assert.True(body.GetBlendShapeWeight(2) > 0f);
 
+        face.StopSmiling();
         face.WaveAndSmile();
         Assert.True(face.anim.GetBool("wave") && face.smileSetting.shouldSmile);
+        float smile = body.GetBlendShapeWeight(0);
+        Host.Run(0.5f);
+        Assert.True(body.GetBlendShapeWeight(0) > smile);
         face.WinkWithAnimation();
         Assert.True(face.anim.GetBool("Wink") && face.anim.IsTriggerSet("wave") && face.winkSetting.shouldWink);
     }
@@ -717,6 +735,8 @@ public class SalonTests
         Assert.Equal(48 + 40, Count(calc), 3);
         calc.RemovingHairs.ForEach(h => h.SetActive(true));
         Assert.Equal(0f, Count(calc));
+        calc.RemovingHairs.Clear();
+        Assert.Equal(60 + 40, Count(calc));
     }
 
     static float Count(AccuracyCalculator calc)
