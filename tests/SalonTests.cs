@@ -9,13 +9,13 @@ using UnityStandIn;
 using Xunit;
 using static SalonScene;
 
-// The salon: jobs S1 to S14 of JOBS.md, then the rules they rest on.
+// The salon's jobs, then the rules they rest on.
 public class SalonTests
 {
-    // ---- S1 to S4: the painted stations ----
+    // ---- the painted stations ----
 
     [Fact]
-    public void S1_FaceWash_SoapOnThenWashedOff_CompletesTheLevel()
+    public void FaceWash_SoapOnThenWashedOff_CompletesTheLevel()
     {
         TestGame.Launch();
         Play(0);
@@ -61,7 +61,7 @@ public class SalonTests
     }
 
     [Fact]
-    public void S2_PimpleCream_PaintedThenWashed_SoundFollowsTheStep()
+    public void PimpleCream_PaintedThenWashed_SoundFollowsTheStep()
     {
         TestGame.Launch();
         Play(1);
@@ -99,7 +99,7 @@ public class SalonTests
     }
 
     [Fact]
-    public void S3_AvocadoMask_PaintedCucumbersPlacedAndTakenOff_ThenWashed()
+    public void AvocadoMask_PaintedCucumbersPlacedAndTakenOff_ThenWashed()
     {
         TestGame.Launch();
         Play(2);
@@ -148,7 +148,7 @@ public class SalonTests
     }
 
     [Fact]
-    public void S4_Makeup_LipsAndEyesAtOnce_BlushPaintedUntilDone()
+    public void Makeup_LipsAndEyesAtOnce_BlushPaintedUntilDone()
     {
         TestGame.Launch();
         Play(3);
@@ -187,10 +187,10 @@ public class SalonTests
         Assert.False(makeup.enabled || brain.makeUpControls.activeSelf);
     }
 
-    // ---- S5: colour locks ----
+    // ---- colour locks ----
 
     [Fact]
-    public void S5_ColourLock_VideoUnlocksAndSaves_NewStartLoads_NoVideoPanel()
+    public void ColourLock_VideoUnlocksAndSaves_NewStartLoads_NoVideoPanel()
     {
         TestGame.Launch();
         Play(3);
@@ -219,10 +219,10 @@ public class SalonTests
         Assert.True(Shown("LipstickLocks", "green"));
     }
 
-    // ---- S6: the hair cut ----
+    // ---- the hair cut ----
 
     [Fact]
-    public void S6_HairCut_ToolEquipped_FastStrokesCut_AccuracyTurnsDoneOn_Completes()
+    public void HairCut_ToolEquipped_FastStrokesCut_AccuracyTurnsDoneOn_Completes()
     {
         TestGame.Launch();
         Play(4);
@@ -299,7 +299,7 @@ public class SalonTests
     }
 
     [Fact]
-    public void S6_HairCut_TrimmerCutsStillNotDownward_BrushFoamsPieces()
+    public void HairCut_TrimmerCutsStillNotDownward_BrushFoamsPieces()
     {
         TestGame.Launch();
         Play(4);
@@ -344,10 +344,10 @@ public class SalonTests
         Assert.Empty(Host.Errors);
     }
 
-    // ---- S7 to S10: booster, countdown, objectives, customer ----
+    // ---- booster, countdown, objectives, customer ----
 
     [Fact]
-    public void S7_Booster_OfferAfter15s_UseEnlargesBrushFor5s_VideoAddsOne()
+    public void Booster_OfferAfter15s_UseEnlargesBrushFor5s_VideoAddsOne()
     {
         TestGame.Launch();
         Play(0, boostOffer: true);
@@ -394,7 +394,7 @@ public class SalonTests
     }
 
     [Fact]
-    public void S8_Countdown_LevelsTime_VideoAdds20sOnce_ThenTimeUpFails()
+    public void Countdown_LevelsTime_VideoAdds20sOnce_ThenTimeUpFails()
     {
         TestGame.Launch();
         Play(0, loaded: () => AdsManager.Instance.difficultyType = DifficultyType.Hard);
@@ -427,7 +427,7 @@ public class SalonTests
     }
 
     [Fact]
-    public void S9_Objectives_LevelsTexts_TicksOff_SlidesBackAfter4s_Toggles()
+    public void Objectives_LevelsTexts_TicksOff_SlidesBackAfter4s_Toggles()
     {
         TestGame.Launch();
         Play(3);
@@ -449,7 +449,7 @@ public class SalonTests
     }
 
     [Fact]
-    public void S10_Customer_Blinks_ReactsToBodyDrag_LooksAround_Pain()
+    public void Customer_Blinks_ReactsToBodyDrag_LooksAround_Pain()
     {
         TestGame.Launch();
         Play(0);
@@ -492,10 +492,10 @@ public class SalonTests
         Assert.True(face.anim.GetBool("Wink") && face.anim.IsTriggerSet("wave") && face.winkSetting.shouldWink);
     }
 
-    // ---- S11 to S14: the small scenes ----
+    // ---- the small scenes ----
 
     [Fact]
-    public void S11_Screenshot_UiHidden_FileFlashedLoadedToSprite_DeletedOnDisable()
+    public void Screenshot_UiHidden_FileFlashedLoadedToSprite_DeletedOnDisable()
     {
         TestGame.Launch();
         mScreenShotManager shots = null;
@@ -540,7 +540,7 @@ public class SalonTests
     }
 
     [Fact]
-    public void S12_Feedback_MailtoUrl_Escaped_SpacesAs20_ModelAndOs()
+    public void Feedback_MailtoUrl_Escaped_SpacesAs20_ModelAndOs()
     {
         TestGame.Launch();
         Host.DeviceModel = "Pixel 7";
@@ -558,7 +558,7 @@ public class SalonTests
     }
 
     [Fact]
-    public void S13_QuizTimer_NeedlesBarAlert_RevivalAdds10s_ThenTimeUp()
+    public void QuizTimer_NeedlesBarAlert_RevivalAdds10s_ThenTimeUp()
     {
         TestGame.Launch();
         int timeUp = 0;
@@ -588,7 +588,7 @@ public class SalonTests
     }
 
     [Fact]
-    public void S14_Textures_UndoRestores_PaintTestClears_SlotOneCopied()
+    public void Textures_UndoRestores_PaintTestClears_SlotOneCopied()
     {
         TestGame.Launch();
         Texture2D texture = Painted(4, 4, 5);
