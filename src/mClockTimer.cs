@@ -60,7 +60,7 @@ public class mClockTimer : MonoBehaviour
 
     void Update()
     {
-        if (GameConstants.startGame == true)
+        if (GameConstants.startGame)
         {
             Debug.Log("Value of GameConstants.isGameOver is : " + GameConstants.isGameOver);
             

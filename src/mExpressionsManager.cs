@@ -198,7 +198,7 @@ public class mExpressionsManager : MonoBehaviour {
 
 
 	void Update () {
-		if (this.blinkSetting.shouldBlink == true && !this.shouldStopBlinking) 
+		if (this.blinkSetting.shouldBlink && !this.shouldStopBlinking) 
 		{
 			// PingPong over time gives a 0 to 100 to 0 cycle; at speed 0.02 one full close takes
 			// 5000 seconds, so visible blinks depend on the Inspector value.
@@ -211,13 +211,13 @@ public class mExpressionsManager : MonoBehaviour {
 			this.skinnedMeshRenderer.SetBlendShapeWeight(1,Mathf.Lerp(this.skinnedMeshRenderer.GetBlendShapeWeight(1),0,Time.deltaTime * this.blinkSetting.blinkSpeed));
 		}
 
-		if (smileSetting.shouldSmile == true && !shouldStopSmiling) {
+		if (smileSetting.shouldSmile && !shouldStopSmiling) {
 			skinnedMeshRenderer.SetBlendShapeWeight (0, Mathf.Lerp (skinnedMeshRenderer.GetBlendShapeWeight (0), 100, Time.deltaTime * smileSetting.smileSpeed));
 		} else {
 			skinnedMeshRenderer.SetBlendShapeWeight (0, Mathf.Lerp (skinnedMeshRenderer.GetBlendShapeWeight (0), 0, Time.deltaTime * smileSetting.smileSpeed));
 		}
 
-		if (painSetting.shouldShowPain == true && !shouldStopPain) {
+		if (painSetting.shouldShowPain && !shouldStopPain) {
 			skinnedMeshRenderer.SetBlendShapeWeight (2, Mathf.Lerp (skinnedMeshRenderer.GetBlendShapeWeight (2), 100, Time.deltaTime * painSetting.showPainSpeed));
 
 		} else {
@@ -225,7 +225,7 @@ public class mExpressionsManager : MonoBehaviour {
 
 		}
 
-		if (winkSetting.shouldWink == true && !shouldStopWinking) {
+		if (winkSetting.shouldWink && !shouldStopWinking) {
 			
 			skinnedMeshRenderer.SetBlendShapeWeight (3, Mathf.Lerp (skinnedMeshRenderer.GetBlendShapeWeight (3), 100, Time.deltaTime * winkSetting.winkSpeed));
 
@@ -235,7 +235,7 @@ public class mExpressionsManager : MonoBehaviour {
 		}
 
 		// When looking stops, the eyes ease back to the front.
-		if (lookLeftRightSetting.shouldLookLeftRight == true ) {
+		if (lookLeftRightSetting.shouldLookLeftRight) {
 			skinnedMeshRenderer.SetBlendShapeWeight (4, Mathf.PingPong (Time.time * lookLeftRightSetting.lookingSpeed, 100));
 		} else {
 			skinnedMeshRenderer.SetBlendShapeWeight (4, Mathf.Lerp (skinnedMeshRenderer.GetBlendShapeWeight (4), 0, Time.deltaTime * lookLeftRightSetting.lookingSpeed));
