@@ -39,7 +39,7 @@ public class AccuracyCalculator
         currentTrisCount = CalculateTrisCount();
         int cutHairsCount = totalTrisCount - currentTrisCount;
         // For example, 3000 at start and 1200 now gives 1800 cut, which is 60%.
-        Accuracy = (((float)cutHairsCount / (float)totalTrisCount) * 100);
+        Accuracy = (((float)cutHairsCount / totalTrisCount) * 100);
     }
     public System.Collections.IEnumerator CountAccuracy()
     {
