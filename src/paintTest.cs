@@ -14,16 +14,16 @@ public class paintTest : MonoBehaviour
 	// Update is called once per frame
 	void Update()
 	{
-		Vector2 temp =(Vector2) Input.mousePosition;
+		Vector2 point =(Vector2) Input.mousePosition;
 
-		Debug.Log(temp);
-		temp = (Vector2) Camera.main.ScreenPointToRay (Input.mousePosition).GetPoint (100);
-		Debug.Log("PPP"+temp);
-		int minx = (int)temp.x-10;
-		int maxx = (int)temp.x+10;
+		Debug.Log(point);
+		point = (Vector2) Camera.main.ScreenPointToRay (Input.mousePosition).GetPoint (100);
+		Debug.Log("PPP"+point);
+		int minx = (int)point.x-10;
+		int maxx = (int)point.x+10;
 
-		int miny =(int) temp.y-10;
-		int maxy = (int)temp.y+10;
+		int miny =(int) point.y-10;
+		int maxy = (int)point.y+10;
 		// Clears a 20x20 block to transparent; bounds are exclusive, so x=50 gives columns 40 to
 		// 59.
 		for (int x = minx; x < maxx; x++) {
