@@ -15,9 +15,9 @@ public class SetHairHierarchy : MonoBehaviour {
         {
             for(int j=1;j<4;j++)
             {
-                int temp = i + j * length- deductiveCounter;
+                int childIndex = i + j * length- deductiveCounter;
                 deductiveCounter++;
-                transform.GetChild(temp).parent = transform.GetChild(i);
+                transform.GetChild(childIndex).parent = transform.GetChild(i);
                 
             }
         }
