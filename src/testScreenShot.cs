@@ -5,7 +5,7 @@ using System.Collections;
 
 public class testScreenShot : MonoBehaviour {
     public Text t;
-    int i = 0;
+    int pressCount = 0;
 	// Use this for initialization
 	void Start () {
 	}
@@ -19,8 +19,8 @@ public class testScreenShot : MonoBehaviour {
     /// </summary>
     IEnumerator Take ()
     {
-        i++;
-        t.text = i.ToString();
+        pressCount++;
+        t.text = pressCount.ToString();
         yield return new WaitForSeconds(1);
     }
 	
