@@ -179,10 +179,10 @@ public class mBehaviourManager : MonoBehaviour {
 
         if (dragging)
         {
-            Ray ray1;
+            Ray ray;
             RaycastHit rayHit;
-            ray1 = Camera.main.ScreenPointToRay(Input.mousePosition);
-            if (Physics.Raycast(ray1, out rayHit, 100))
+            ray = Camera.main.ScreenPointToRay(Input.mousePosition);
+            if (Physics.Raycast(ray, out rayHit, 100))
             {
                 if (rayHit.collider.CompareTag("face"))
                 {
