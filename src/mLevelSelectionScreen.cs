@@ -326,10 +326,10 @@ public class mLevelSelectionScreen : MonoBehaviour
         if(InAppConsoli.Instance)
         {
         }
-        string s = SystemInfo.deviceModel;
+        string deviceModel = SystemInfo.deviceModel;
         // A device model starting with L or l also gets the alternate loading screen; an empty
-        // model string would throw on s[0].
-        if(s[0] == 'L' || s[0] == 'l')
+        // model string would throw on deviceModel[0].
+        if(deviceModel[0] == 'L' || deviceModel[0] == 'l')
         {
              LoadingForLGDevice.SetActive(true);
         }
