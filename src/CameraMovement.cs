@@ -36,9 +36,9 @@ public class CameraMovement : MonoBehaviour
         //If there is no target, create a temporary target at 'distance' from the cameras current viewpoint
         if (!target)
         {
-            GameObject go = new GameObject("Cam Target");
-            go.transform.position = transform.position + (transform.forward * distance);
-            target = go.transform;
+            GameObject camTarget = new GameObject("Cam Target");
+            camTarget.transform.position = transform.position + (transform.forward * distance);
+            target = camTarget.transform;
         }
 
         distance = Vector3.Distance(transform.position, target.position);
