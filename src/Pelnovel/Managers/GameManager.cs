@@ -125,13 +125,13 @@ namespace Pelnovel.Managers
         /// Types one character every two rendered frames. Those waits are frame-based, so the text
         /// keeps typing while timeScale is 0 behind the objective dialog.
         /// </summary>
-        private IEnumerator ObjectiveRoutine(string Obj)
+        private IEnumerator ObjectiveRoutine(string objective)
         {
             AudioSource TypeAudio = ObjectiveText.GetComponent<AudioSource>();
             AudioClip typeclip = TypeAudio.clip;
             ObjectiveText.text = string.Empty;
 
-            for (int i = 0; i < Obj.Length; i++)
+            for (int i = 0; i < objective.Length; i++)
             {
                 // The clip only restarts once the previous one ends, so audio does not stack on
                 // every character.
@@ -139,7 +139,7 @@ namespace Pelnovel.Managers
                 {
                     TypeAudio.PlayOneShot(typeclip);
                 }
-                ObjectiveText.text = ObjectiveText.text + Obj[i];
+                ObjectiveText.text = ObjectiveText.text + objective[i];
                 yield return new WaitForEndOfFrame();
                 yield return new WaitForEndOfFrame();
             }
@@ -147,17 +147,17 @@ namespace Pelnovel.Managers
             yield return null;
         }
 
-        public void SetObjectiveString(string obj)
+        public void SetObjectiveString(string objective)
         {
             // Once the demo key exists, the objective is typed out. Before that, it appears all at
             // once.
             if (PlayerPrefs.HasKey(GameConstants.DemoPref))
             {
-                StartCoroutine(ObjectiveRoutine(obj));   
+                StartCoroutine(ObjectiveRoutine(objective));   
             }
             else
             {
-                ObjectiveText.text = obj;
+                ObjectiveText.text = objective;
             }
         }
 
