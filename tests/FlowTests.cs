@@ -7,7 +7,7 @@ using UnityEngine.SceneManagement;
 using UnityStandIn;
 using Xunit;
 
-// Menus and level flow: jobs M1 (the level menu) and M2 (the gameplay flow) on the example's scenes.
+// Menus and level flow: the level menu and the gameplay flow on the example's scenes.
 public class FlowTests
 {
     static string Scene => SceneManager.GetActiveScene().name;
@@ -69,10 +69,10 @@ public class FlowTests
         return printed.ToString();
     }
 
-    // ---- M1 ----
+    // ---- Level menu ----
 
     [Fact]
-    public void M1_LevelMenu_LocksLinksUnlockVideoOfferAndTheLevelPick()
+    public void LevelMenu_LocksLinksUnlockVideoOfferAndTheLevelPick()
     {
         TestGame.Launch();
         Host.DeviceModel = "LG-H870";
@@ -231,10 +231,10 @@ public class FlowTests
         Assert.Empty(Host.Errors);
     }
 
-    // ---- M2 ----
+    // ---- Gameplay flow ----
 
     [Fact]
-    public void M2_Gameplay_ObjectivePauseRestartCompleteNext()
+    public void Gameplay_ObjectivePauseRestartCompleteNext()
     {
         TestGame.Launch();
         Menu();

@@ -12,7 +12,8 @@ using UnityEngine.UI.Extensions;
 using UnityStandIn;
 using Xunit;
 
-// Menus, level flow and ads: jobs M3 to M10 of JOBS.md.
+// Menus, level flow and ads: the ads wrapper, the splash, coins, tutorials, text links, on-enable helpers,
+// cameras and the saved-game row.
 public class MenuTests
 {
     const string RateUsUrl = "https://play.google.com/store/apps/details?id=com.example.schoolsim";
@@ -38,10 +39,10 @@ public class MenuTests
         return AdsManager.Instance;
     }
 
-    // ---- M3 AdsManager ----
+    // ---- AdsManager ----
 
     [Fact]
-    public void M3_AdsManager_OneInstanceAcrossScenes_ShowsAdsStatsAndLinks()
+    public void AdsManager_OneInstanceAcrossScenes_ShowsAdsStatsAndLinks()
     {
         TestGame.Launch();
         AdsManager ads = MenuWithAds();
@@ -128,7 +129,7 @@ public class MenuTests
         Assert.Equal("UI_Navigation:Game_Quit:Time_Duration:" + Time.time, GameAnalytics.designEvents.Single());
     }
 
-    // ---- M4 Splash ----
+    // ---- Splash ----
 
     static GameObject LaunchSplash()
     {
@@ -153,7 +154,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M4_Splash_FirstLaunchOpensGameplayWithLoading_LaterLaunchesTheMenu()
+    public void Splash_FirstLaunchOpensGameplayWithLoading_LaterLaunchesTheMenu()
     {
         TestGame.Launch();
         string data = Host.PersistentDataPath;
@@ -193,7 +194,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M4_StartAppSplash_AdAfter5s_NextScene10sLater()
+    public void StartAppSplash_AdAfter5s_NextScene10sLater()
     {
         TestGame.Launch();
         StartAppSplash splash = LaunchStartAppSplash();
@@ -220,7 +221,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M4_BackKey_StartAppBackAdTakesIt_ElseTheAppQuits()
+    public void BackKey_StartAppBackAdTakesIt_ElseTheAppQuits()
     {
         TestGame.Launch();
         Host.RegisterScene("MainMenu", () => TestGame.Make("StartAppBack").AddComponent<StartAppBackPlugin>());
@@ -235,10 +236,10 @@ public class MenuTests
         Assert.Equal(1, Host.QuitCount);
     }
 
-    // ---- M5 Coins ----
+    // ---- Coins ----
 
     [Fact]
-    public void M5_CoinText_ShowsTheSavedCashEveryFrame()
+    public void CoinText_ShowsTheSavedCashEveryFrame()
     {
         TestGame.Launch();
         PlayerPrefs.SetInt("gamecash", 40);
@@ -255,7 +256,7 @@ public class MenuTests
         Assert.Equal("100", coins.text);
     }
 
-    // ---- M6 Tutorials ----
+    // ---- Tutorials ----
 
     sealed class TutorialScene
     {
@@ -307,7 +308,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M6_ShootTutorial_StopsTime_FillsCircles_ShowsArrows_TapRestores()
+    public void ShootTutorial_StopsTime_FillsCircles_ShowsArrows_TapRestores()
     {
         TestGame.Launch();
         TutorialScene s = LaunchTutorial();
@@ -366,10 +367,10 @@ public class MenuTests
         Assert.False(s.manager.controlsTutorial.activeSelf);
     }
 
-    // ---- M7 Text links ----
+    // ---- Text links ----
 
     [Fact]
-    public void M7_TextLink_OpensItsUrl_UnknownNameOpensNothing()
+    public void TextLink_OpensItsUrl_UnknownNameOpensNothing()
     {
         TestGame.Launch();
         TextPic text = null;
@@ -394,10 +395,10 @@ public class MenuTests
         Assert.Empty(Host.Errors);
     }
 
-    // ---- M8 On-enable helpers ----
+    // ---- On-enable helpers ----
 
     [Fact]
-    public void M8_PanelEnable_ReplaysTweens_RaisesEvent_MirrorsObjects()
+    public void PanelEnable_ReplaysTweens_RaisesEvent_MirrorsObjects()
     {
         TestGame.Launch();
         GameObject panel = null, window = null, related = null;
@@ -442,7 +443,7 @@ public class MenuTests
         Assert.Equal(Vector3.one, window.transform.localScale);
     }
 
-    // ---- M9 Cameras ----
+    // ---- Cameras ----
 
     static Touch Finger(int id, Vector2 position, Vector2 delta, TouchPhase phase = TouchPhase.Moved)
     {
@@ -468,7 +469,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M9_PinchZoom_FieldOfViewStaysIn30To50()
+    public void PinchZoom_FieldOfViewStaysIn30To50()
     {
         TestGame.Launch();
         Camera cam = null;
@@ -589,10 +590,10 @@ public class MenuTests
         Assert.Equal(still, cam.position);
     }
 
-    // ---- M10 Saved-game row ----
+    // ---- Saved-game row ----
 
     [Fact]
-    public void M10_SavedGameRow_ShowsFileNameAndDate_DeleteRemovesFileAndRow()
+    public void SavedGameRow_ShowsFileNameAndDate_DeleteRemovesFileAndRow()
     {
         TestGame.Launch();
         SaveGame.Save("slot1.json", new[] { 3, 1 });
