@@ -3,7 +3,7 @@ using System.IO.IsolatedStorage;
 using UnityEngine;
 
 /// <summary>
-/// Base for chef tools. Fields one to four each hold the running weight coroutine for one IK
+/// Base for chef tools. The four Lerp fields each hold the running weight coroutine for one IK
 /// channel. A new request stops the old one so two lerps never drive the same weight. The
 /// coroutines run on myController, so they must also be stopped there.
 /// </summary>
@@ -11,78 +11,78 @@ public class Chef : MonoBehaviour
 {
     public ChefController myController;
     public Animator anim;
-    Coroutine one;
-    Coroutine two;
-    Coroutine three;
-    Coroutine four;
+    Coroutine rightHandPLerp;
+    Coroutine leftHandPLerp;
+    Coroutine rightHandRLerp;
+    Coroutine leftHandRLerp;
 
     public void RightHandPositionIK(float targetValue, float speed)
     {
-        if (one != null)
+        if (rightHandPLerp != null)
         {
-            myController.StopCoroutine(one);
+            myController.StopCoroutine(rightHandPLerp);
         }
-        one = (myController.StartCoroutine(myController.LerpRightHandPositionWeight(targetValue, speed, 0.01f)));
+        rightHandPLerp = (myController.StartCoroutine(myController.LerpRightHandPositionWeight(targetValue, speed, 0.01f)));
     }
     public void LeftHandPositionIK(float targetValue, float speed)
     {
-        if (two != null)
+        if (leftHandPLerp != null)
         {
-            myController.StopCoroutine(two);
+            myController.StopCoroutine(leftHandPLerp);
         }
-        two = myController.StartCoroutine(myController.leftLerpValue(targetValue, speed, 0.01f));
+        leftHandPLerp = myController.StartCoroutine(myController.leftLerpValue(targetValue, speed, 0.01f));
     }
     public void RightHandRotationIK(float targetValue, float speed)
     {
-        if (three != null)
+        if (rightHandRLerp != null)
         {
-            myController.StopCoroutine(three);
+            myController.StopCoroutine(rightHandRLerp);
         }
-        three = myController.StartCoroutine(myController.LerpRightRWeight(targetValue, speed, 0.01f));
+        rightHandRLerp = myController.StartCoroutine(myController.LerpRightRWeight(targetValue, speed, 0.01f));
     }
     public void LeftHandRotationIK(float targetValue, float speed)
     {
-        if (four != null)
+        if (leftHandRLerp != null)
         {
-            myController.StopCoroutine(four);
+            myController.StopCoroutine(leftHandRLerp);
         }
-        four = myController.StartCoroutine(myController.LerpLeftRWeight(targetValue, speed, 0.01f));
+        leftHandRLerp = myController.StartCoroutine(myController.LerpLeftRWeight(targetValue, speed, 0.01f));
     }
 
     public void RightHandPositionIK(Transform rightPTarget, float targetValue, float speed)
     {
-        if (one != null)
+        if (rightHandPLerp != null)
         {
-            myController.StopCoroutine(one);
+            myController.StopCoroutine(rightHandPLerp);
         }
         // The target is assigned before the weight starts easing, so the hand blends toward the
         // new target.
         myController.rightStickTarget = rightPTarget;
-        one = (myController.StartCoroutine(myController.LerpRightHandPositionWeight(targetValue, speed, 0.01f)));
+        rightHandPLerp = (myController.StartCoroutine(myController.LerpRightHandPositionWeight(targetValue, speed, 0.01f)));
     }
     public void LeftHandPositionIK(Transform leftPTarget,float targetValue, float speed)
     {
-        if (two != null)
+        if (leftHandPLerp != null)
         {
-            myController.StopCoroutine(two);
+            myController.StopCoroutine(leftHandPLerp);
         }
         myController.leftStickTarget = leftPTarget;
-        two = myController.StartCoroutine(myController.leftLerpValue(targetValue, speed, 0.01f));
+        leftHandPLerp = myController.StartCoroutine(myController.leftLerpValue(targetValue, speed, 0.01f));
     }
     public void RightHandRotationIK(Transform rightRTarget, float targetValue, float speed)
     {
-        if (three != null)
+        if (rightHandRLerp != null)
         {
-            myController.StopCoroutine(three);
+            myController.StopCoroutine(rightHandRLerp);
         }
-        three = myController.StartCoroutine(myController.LerpRightRWeight(targetValue, speed, 0.01f));
+        rightHandRLerp = myController.StartCoroutine(myController.LerpRightRWeight(targetValue, speed, 0.01f));
     }
     public void LeftHandRotationIK(Transform leftRTarget, float targetValue, float speed)
     {
-        if (four != null)
+        if (leftHandRLerp != null)
         {
-            myController.StopCoroutine(four);
+            myController.StopCoroutine(leftHandRLerp);
         }
-        four = myController.StartCoroutine(myController.LerpLeftRWeight(targetValue, speed, 0.01f));
+        leftHandRLerp = myController.StartCoroutine(myController.LerpLeftRWeight(targetValue, speed, 0.01f));
     }
 }
