@@ -85,7 +85,7 @@ public class ChefController : MonoBehaviour
 
     public void Pick(RaycastHit hit)
     {
-        StartCoroutine(FixedReplace(hit));
+        StartCoroutine(RightHandPicking(hit));
     }
 
     public void LeftPick(RaycastHit hit)
@@ -93,7 +93,7 @@ public class ChefController : MonoBehaviour
         StartCoroutine(LeftHandPicking(hit));
     }
 
-    IEnumerator FixedReplace(RaycastHit hit)
+    IEnumerator RightHandPicking(RaycastHit hit)
     {
         //check if target can be picked or not
         if (hit.collider.CompareTag("Pickable"))
