@@ -34,7 +34,7 @@ public class AdjustingPoint : MonoBehaviour
             {
                 // The visible marker doubles as a free flag. Hiding it means only the first
                 // matching object is accepted.
-                if(entering == adjustingObjects[i] && renderer.enabled == true)
+                if(entering == adjustingObjects[i] && renderer.enabled)
                 {
                     curObj = entering;
                     // Removing the Rigidbody keeps physics from fighting the coroutines that set the

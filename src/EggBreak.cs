@@ -69,7 +69,7 @@ public class EggBreak : Chef
         this.RightHandPositionIK(1f, 3f);
 
         // Waits until Replace sets broken, or the egg is dropped first, then releases the IK weight.
-        yield return new WaitUntil(() => myController.curPicked == null || myController.curPicked.GetComponent<EggBrokenShellReplace>().broken == true);
+        yield return new WaitUntil(() => myController.curPicked == null || myController.curPicked.GetComponent<EggBrokenShellReplace>().broken);
 
         this.RightHandPositionIK(0f, 3f);
     }
@@ -85,7 +85,7 @@ public class EggBreak : Chef
         myController.lPos = hit.point + Vector3.up * 0.1f;
         this.LeftHandPositionIK(1f, 3f);
 
-        yield return new WaitUntil(() => myController.leftCurPicked == null || myController.leftCurPicked.GetComponent<EggBrokenShellReplace>().broken == true);
+        yield return new WaitUntil(() => myController.leftCurPicked == null || myController.leftCurPicked.GetComponent<EggBrokenShellReplace>().broken);
 
         this.LeftHandPositionIK(0f, 3f);
     }

@@ -76,8 +76,8 @@ public class LiquidCarrier : Carrier
     /// </summary>
     IEnumerator LiquidPouringPositionCheck()
     {
-        yield return new WaitUntil(() => lid.OverFlow == true);
-        yield return new WaitUntil(() => pouring == true);
+        yield return new WaitUntil(() => lid.OverFlow);
+        yield return new WaitUntil(() => pouring);
         StartCoroutine(PouringProcess());
     }
     public override void Pour(bool status)
