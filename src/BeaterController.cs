@@ -24,8 +24,7 @@ public class BeaterController : Chef
                 myController.curPicked.GetComponent<Beater>().RunBeater();
 
                 // The right hand's IK position is taken from the point under the right crosshair.
-                RaycastHit hit = rightCrossHair.getHit();
-                myController.rPos = hit.point;
+                myController.rPos = rightCrossHair.getHit().point;
 
                 // The weight eases to 1 at speed 3 on start and back to 0 at speed 5 on stop.
                 RightHandPositionIK(1, 3);
@@ -36,8 +35,7 @@ public class BeaterController : Chef
             {
                 myController.leftCurPicked.GetComponent<Beater>().RunBeater();
 
-                RaycastHit hit = leftCrossHair.getHit();
-                myController.lPos = hit.point;
+                myController.lPos = leftCrossHair.getHit().point;
 
                 LeftHandPositionIK(1, 3);
                 anim.SetBool("BeaterRunning", true);

@@ -62,10 +62,9 @@ public class EggBreak : Chef
 
     IEnumerator RightHandEggBreakingProcess()
     {
-        RaycastHit hit = rightCrossHair.getHit();
         // Aims the right hand 0.1 above the surface the right crosshair last hit; the hit is
         // whatever FixedUpdate stored, so it may be stale.
-        myController.rPos = hit.point + Vector3.up * 0.1f;
+        myController.rPos = rightCrossHair.getHit().point + Vector3.up * 0.1f;
         this.RightHandPositionIK(1f, 3f);
 
         // Waits until Replace sets broken, or the egg is dropped first, then releases the IK weight.
@@ -81,8 +80,7 @@ public class EggBreak : Chef
 
     IEnumerator LeftHandEggBreakingProcess()
     {
-        RaycastHit hit = leftCrossHair.getHit();
-        myController.lPos = hit.point + Vector3.up * 0.1f;
+        myController.lPos = leftCrossHair.getHit().point + Vector3.up * 0.1f;
         this.LeftHandPositionIK(1f, 3f);
 
         yield return new WaitUntil(() => myController.leftCurPicked == null || myController.leftCurPicked.GetComponent<EggBrokenShellReplace>().broken);
