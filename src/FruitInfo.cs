@@ -93,18 +93,18 @@ public class FruitInfo : MonoBehaviour
         pickable.holdAnimationIndex = 2;
         pickable.holdChildIndex = 12;
 
-        Ingredient I = ChoppedPieces.AddComponent<Ingredient>();
-        I.enabled = false;
-        I.name = ingredientName;
+        Ingredient ingredient = ChoppedPieces.AddComponent<Ingredient>();
+        ingredient.enabled = false;
+        ingredient.name = ingredientName;
 
         // Fresh events replace any earlier listeners. The Ingredient is off while the bunch is
         // held and back on once it is dropped.
         pickable.OnPicked = new UnityEvent();
         pickable.OnDropped = new UnityEvent();
 
-        pickable.OnPicked.AddListener(I.DisableMe);
+        pickable.OnPicked.AddListener(ingredient.DisableMe);
         pickable.OnPicked.AddListener(InvSpawnChoppedObjectInPlayerHand);
-        pickable.OnDropped.AddListener(I.EnableMe);
+        pickable.OnDropped.AddListener(ingredient.EnableMe);
         pickable.OnDropped.AddListener(InvOffChoppedObjectInPlayerHand);
 
         Dialogue.DLG.UpdateDlg("Place Chopped " + this.name + " In Plate");
