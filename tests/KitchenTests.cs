@@ -4,11 +4,11 @@ using UnityStandIn;
 using Xunit;
 using static Kitchen;
 
-// The kitchen's jobs K1-K9 (JOBS.md), each driven from its start as the player would.
+// The kitchen's jobs, each driven from its start as the player would.
 public class KitchenTests
 {
     [Fact]
-    public void K1_PickWithTheHandAndDropOnTheCounter()
+    public void PickWithTheHandAndDropOnTheCounter()
     {
         TestGame.Launch();
         GameObject cup = null, handle = null;
@@ -81,7 +81,7 @@ public class KitchenTests
     }
 
     [Fact]
-    public void K2_BurnerButtonTurnsTheKnobThenTheFireFollows()
+    public void BurnerButtonTurnsTheKnobThenTheFireFollows()
     {
         TestGame.Launch();
         HearthBurner burner = null;
@@ -135,7 +135,7 @@ public class KitchenTests
     }
 
     [Fact]
-    public void K3_EggsBreakFromBothHandsIntoTheBowl()
+    public void EggsBreakFromBothHandsIntoTheBowl()
     {
         TestGame.Launch();
         GameObject[] eggs = new GameObject[2];
@@ -193,7 +193,7 @@ public class KitchenTests
     }
 
     [Fact]
-    public void K4_BeaterSpinsInTheHeldHandUntilStopped()
+    public void BeaterSpinsInTheHeldHandUntilStopped()
     {
         TestGame.Launch();
         Beater beater = null;
@@ -253,7 +253,7 @@ public class KitchenTests
     }
 
     [Fact]
-    public void K5_SlicedCarrotBecomesAPickableBunch()
+    public void SlicedCarrotBecomesAPickableBunch()
     {
         TestGame.Launch();
         FruitInfo fruit = null;
@@ -348,7 +348,7 @@ public class KitchenTests
     }
 
     [Fact]
-    public void K6_PouringMilkPowderAndMixing()
+    public void PouringMilkPowderAndMixing()
     {
         TestGame.Launch();
         LiquidCarrier milk = null;
@@ -430,7 +430,7 @@ public class KitchenTests
     static int Count(string name) => Object.FindObjectsOfType<Transform>().Count(t => t.name == name);
 
     [Fact]
-    public void K7_SpreadingDropsTheHeldSauceUntilEnded()
+    public void SpreadingDropsTheHeldSauceUntilEnded()
     {
         TestGame.Launch();
         IngredientSpread spread = null;
@@ -482,7 +482,7 @@ public class KitchenTests
     }
 
     [Fact]
-    public void K8_SpotSnapsTheFirstListedThingDroppedOnIt()
+    public void SpotSnapsTheFirstListedThingDroppedOnIt()
     {
         TestGame.Launch();
         AdjustingPoint spot = null;
@@ -540,7 +540,7 @@ public class KitchenTests
     }
 
     [Fact]
-    public void K9_DialogueTypesALineACharacterEvery50ms()
+    public void DialogueTypesALineACharacterEvery50ms()
     {
         TestGame.Launch();
         Kitchen k = Build(s => Object.FindObjectOfType<Dialogue>().curDlg = "Welcome, Chef");
