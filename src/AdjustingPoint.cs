@@ -56,8 +56,8 @@ public class AdjustingPoint : MonoBehaviour
     void SetPositionNRotation()
     {
 
-        StartCoroutine(MoveToInHandPosition(curObj.transform));
-        StartCoroutine(MoveToInHandRotation(curObj.transform));
+        StartCoroutine(MoveToPointPosition(curObj.transform));
+        StartCoroutine(MoveToPointRotation(curObj.transform));
 
         // This fires when the motion starts, so listeners run before the object arrives.
         if (OnAdjustment != null)
@@ -68,7 +68,7 @@ public class AdjustingPoint : MonoBehaviour
         adjusted = true;
     }
 
-    IEnumerator MoveToInHandPosition(Transform AdjustingObj)
+    IEnumerator MoveToPointPosition(Transform AdjustingObj)
     {
         float time = 0;
         Vector3 iniPos = AdjustingObj.position;
@@ -84,7 +84,7 @@ public class AdjustingPoint : MonoBehaviour
             yield return null;
         }
     }
-    IEnumerator MoveToInHandRotation(Transform AdjustingObj)
+    IEnumerator MoveToPointRotation(Transform AdjustingObj)
     {
         float speed = 4;
         float time = 0;
