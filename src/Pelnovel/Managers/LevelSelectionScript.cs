@@ -72,7 +72,7 @@ namespace Pelnovel.Managers
             // Defaults to 0, so on a fresh install only mission 0 is open.
             HighestStoryToBeUnlocked = PlayerPrefs.GetInt(GameConstants.LevelNoPref, 0);
 
-            if (next == true)
+            if (next)
             {
                 if (tapPanel != null)
                 {
