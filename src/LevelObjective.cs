@@ -59,12 +59,12 @@ public class LevelObjective : MonoBehaviour
         }
     }
 
-    public void ShowObective(string s)
+    public void ShowObective(string objectiveString)
     {
         Objective.SetActive(true);
         SingleObj = true;
         Objective.GetComponentInChildren<Button>().enabled = false;
-        StartCoroutine(ObjectiveRoutine(s));
+        StartCoroutine(ObjectiveRoutine(objectiveString));
     }
 
     public void ShowCurrentObective()
