@@ -16,9 +16,9 @@ public class MissionTests
         Host.Run(0.1f);
     }
 
-    // P1: the picked mission is played through its checkpoints, the clock running, to the complete dialog.
+    // The picked mission is played through its checkpoints, the clock running, to the complete dialog.
     [Fact]
-    public void P1_MissionPlaysThroughItsCheckpointsToComplete()
+    public void MissionPlaysThroughItsCheckpointsToComplete()
     {
         TestGame.Launch();
         PlayerPrefs.SetInt(GameConstants.LevelNoPref, 1);
@@ -200,9 +200,9 @@ public class MissionTests
         Assert.Equal("Run", manual.ObjectiveText.text);
     }
 
-    // P2: a returning player with two missions done pages to mission 2, reads its objective, plays it.
+    // A returning player with two missions done pages to mission 2, reads its objective, plays it.
     [Fact]
-    public void P2_MissionSelectPlaysThePickedMission()
+    public void MissionSelectPlaysThePickedMission()
     {
         TestGame.Launch();
         PlayerPrefs.SetInt(GameConstants.LevelNoPref, 2);
@@ -335,9 +335,9 @@ public class MissionTests
         Assert.False(s.exitPanel.activeSelf);
     }
 
-    // P3: the main menu's back key, exit panel, more apps and combo buttons.
+    // The main menu's back key, exit panel, more apps and combo buttons.
     [Fact]
-    public void P3_MainMenuButtonsAndBackKey()
+    public void MainMenuButtonsAndBackKey()
     {
         TestGame.Launch();
         MainMenuScript menu = null;
