@@ -8,11 +8,11 @@ public class GeneralMethods
     /// </summary>
     public static bool CompareRotation(Quaternion a, Quaternion b, float threshold)
     {
-        return Quaternion.Angle(a, b) <= threshold ? true : false;
+        return Quaternion.Angle(a, b) <= threshold;
     }
     public static bool ComparePosition(Vector3 a, Vector3 b, float threshold)
     {
-        return Vector3.Distance(a, b) <= threshold ? true : false;
+        return Vector3.Distance(a, b) <= threshold;
     }
     public static bool SharpApproximation(float a, float b, float threshold)
     {
